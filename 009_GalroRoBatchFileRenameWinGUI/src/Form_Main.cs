@@ -207,7 +207,7 @@ namespace GalroRo.BatchFileRename.WinGUI
 
             m_blstFiles.Files = m_fsCurrentFiles;
 
-            ControlExtensions.DoubleBuffered(dgvFiles, true);
+            DataGridViewExtensions.DoubleBuffered(dgvFiles, true);
             dgvFiles.AutoGenerateColumns = false;
             dgvFiles.DataSource = m_blstFiles;
 

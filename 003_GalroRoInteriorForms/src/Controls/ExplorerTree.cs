@@ -437,7 +437,7 @@ namespace GalroRo.Interior.Forms.Controls
 			{
 				strPath = dlgFolder.SelectedPath;
 				// The name shown is the text after the last backslash of the chosen path.
-				strRoot = strPath.Substring(strPath.LastIndexOf("\\") + 1);
+				strRoot = strPath.Substring(strPath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 				Nodes_AddUserFolder(strRoot, strPath);
 			}
 		}
@@ -1070,7 +1070,7 @@ namespace GalroRo.Interior.Forms.Controls
 					strPath2 = strDrive;
 					// The first two characters of the drive, e.g. "C:" from "C:\", serve as both
 					// the text and the Find key.
-					strName = strPath2.Substring(0, 2);
+					strName = strPath2.Substring(0, Math.Min(2, strPath2.Length));
 
 					tnDrive = new TreeNode();
 					tnDrive.Tag = new FileStorageDirectory(strName, strPath2);
@@ -1145,7 +1145,7 @@ namespace GalroRo.Interior.Forms.Controls
 					foreach (string strDir in astrDirs)
 					{
 						strFullName = strDir;
-						strName = strFullName.Substring(strFullName.LastIndexOf("\\") + 1);
+						strName = strFullName.Substring(strFullName.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 						tnDrive = new TreeNode();
 						tnDrive.Tag = null;
 						tnDrive.Text = strName;

@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
-using GalroRo.Interior.Rendering;
+using ColorWheel = GalroRo.Interior.Rendering.ColorWheel;
 
 namespace GalroRo.Interior.Forms.Controls
 {

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
-using GalroRo.Interior.Rendering.Schemes;
 using System.Windows.Forms;
 
 namespace GalroRo.Interior.Forms.Drawing

@@ -32,7 +32,7 @@ namespace GalroRo.Interior.Forms.Windows
         /// </summary>
         protected override void OnGetValue(PropertySpecEventArgs e)
         {
-            e.Value = propValues[e.Property.Name];
+            e.NewValue = propValues[e.Property.Name];
             base.OnGetValue(e);
         }
 
@@ -41,7 +41,7 @@ namespace GalroRo.Interior.Forms.Windows
         /// </summary>
         protected override void OnSetValue(PropertySpecEventArgs e)
         {
-            propValues[e.Property.Name] = e.Value;
+            propValues[e.Property.Name] = e.NewValue;
             base.OnSetValue(e);
         }
     }

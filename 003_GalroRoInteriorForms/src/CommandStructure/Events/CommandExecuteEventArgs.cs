@@ -39,4 +39,9 @@ namespace GalroRo.Interior.Forms.CommandStructure.Events
         /// </summary>
         public Object[] Parameters { get { return _aobjParams; } }
     }
+
+    /// <summary>
+    /// The sender is typed as the CommandBroker that raised the event.
+    /// </summary>
+    public delegate void CommandExecuteEventHandler(CommandBroker sender, CommandExecuteEventArgs e);
 }
