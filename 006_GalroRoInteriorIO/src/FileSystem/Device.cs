@@ -331,7 +331,7 @@ namespace GalroRo.Interior.IO.FileSystem
 			{
 				//Since no matter what happened, the refresh has been completed, even if we ended up
 				//in error land, reset the need to refresh flag
-				dirRefresh._ResetFlags(File.StateFlags.RefreshPending | File.StateFlags.Dirty);
+				dirRefresh._ResetFlags(File.StateFlags.RefreshPending | File.StateFlags.NeedsRefresh);
 			}
 		}
 		/// <summary>

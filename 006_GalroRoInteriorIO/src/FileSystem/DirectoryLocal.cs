@@ -48,9 +48,9 @@ namespace GalroRo.Interior.IO.FileSystem
         /// <returns>true if the caps are available</returns>
         public override bool DeviceTestCaps(DeviceCaps dcTest)
         {
-            // True when any tested flag lies within DeviceMask, so a combined query passes if only
+            // True when any tested flag lies within the mask 0x3F, so a combined query passes if only
             // some of its flags fall in the mask.
-            return (((dcTest & DeviceCaps.DeviceMask) == 0) ? false : true);
+            return ((((int)dcTest & 0x3F) == 0) ? false : true);
         }
 
         #endregion

@@ -283,7 +283,7 @@ namespace GalroRo.Interior.IO.FileSystem {
 				// Clearing SyncMark records that the entry was seen in this pass.
 				// _RemoveAllFlagged can later remove entries that kept the mark.
 				fileOld._ResetFlags(File.StateFlags.SyncMark);
-				FireFileChangeEvent(bRet ? Device.FileChangeArgs.Action.Created : Device.FileChangeArgs.Action.Changed, fileOld);
+				FireFileChangeEvent(bRet ? Device.FileChangeArgs.Action.Added : Device.FileChangeArgs.Action.Changed, fileOld);
 			}
 			return bRet;
 		}
@@ -311,7 +311,7 @@ namespace GalroRo.Interior.IO.FileSystem {
 			}
 			fileOld._Parent = dirOwner;
 			fileOld._ResetFlags(File.StateFlags.SyncMark);
-			FireFileChangeEvent(bRet ? Device.FileChangeArgs.Action.Created : Device.FileChangeArgs.Action.Changed, fileOld);
+			FireFileChangeEvent(bRet ? Device.FileChangeArgs.Action.Added : Device.FileChangeArgs.Action.Changed, fileOld);
 			return bRet;
 		}
 

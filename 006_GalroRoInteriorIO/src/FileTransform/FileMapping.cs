@@ -15,7 +15,7 @@ namespace GalroRo.Interior.IO.FileTransform
         // Member data
         private bool    bReadOnly = false;
         /// <summary>
-        /// Both roots are stored trimmed of directory separators at the ends and with '\' turned
+        /// Both roots are stored trimmed of directory separators at the end and with '\' turned
         /// into '/' (see CleanPath).
         /// </summary>
         private string  strSourceRoot = String.Empty;
@@ -268,8 +268,8 @@ namespace GalroRo.Interior.IO.FileTransform
         // Cleans up a path, makes it consistant for local method use
         private string CleanPath(string strSource)
         {
-            // The ends are trimmed first, so "/a/b/" becomes "a/b".
-            string      strOut = strSource.Trim(LocalPath.DirSeps);
+            // Only the end is trimmed: "/a/b/" becomes "/a/b", so Unix and UNC roots keep their start.
+            string      strOut = strSource.TrimEnd(LocalPath.DirSeps);
 
             strOut = strOut.Replace('\\', '/');
 

@@ -418,7 +418,7 @@ namespace GalroRo.Interior.IO.FileTags.EXIF
 
 		public string RelatedImageLength
 		{
-			get { return FormatSafeString(EXIFTagID.RelatedImageWidth); }
+			get { return FormatSafeString(EXIFTagID.RelatedImageLength); }
 		}
 
 		public string RelatedImageWidth

@@ -210,12 +210,12 @@ namespace GalroRo.BatchFileRename.Engine.Job
                             tvcValues.Add(FileDisposition.Audio, AudioTag.Album).Value = uidRead.Album;
                             break;
 
-                        case AudioTag.TrackNumber:
-                            tvcValues.Add(FileDisposition.Audio, AudioTag.TrackNumber).Value = uidRead.TrackNum;
+                        case AudioTag.Track:
+                            tvcValues.Add(FileDisposition.Audio, AudioTag.Track).Value = uidRead.TrackNum;
                             break;
 
-                        case AudioTag.TrackTotal:
-                            tvcValues.Add(FileDisposition.Audio, AudioTag.TrackTotal).Value = uidRead.TrackCount;
+                        case AudioTag.TrackCount:
+                            tvcValues.Add(FileDisposition.Audio, AudioTag.TrackCount).Value = uidRead.TrackCount;
                             break;
 
                         case AudioTag.Year:
@@ -226,17 +226,17 @@ namespace GalroRo.BatchFileRename.Engine.Job
                             tvcValues.Add(FileDisposition.Audio, AudioTag.Genre).Value = uidRead.Genre;
                             break;
 
-                        case AudioTag.Comments:
-                            tvcValues.Add(FileDisposition.Audio, AudioTag.Comments).Value = uidRead.Comments;
+                        case AudioTag.Comment:
+                            tvcValues.Add(FileDisposition.Audio, AudioTag.Comment).Value = uidRead.Comments;
                             break;
 
-                        case AudioTag.Bitrate:
+                        case AudioTag.BitRate:
                             // This reads from the first MPEG frame rather than the tag data.
-                            tvcValues.Add(FileDisposition.Audio, AudioTag.Bitrate).Value = uidRead.FirstMPEGFrameInfo.Bitrate;
+                            tvcValues.Add(FileDisposition.Audio, AudioTag.BitRate).Value = uidRead.FirstMPEGFrameInfo.Bitrate;
                             break;
 
-                        case AudioTag.Duration:
-                            tvcValues.Add(FileDisposition.Audio, AudioTag.Duration).Value = uidRead.Duration;
+                        case AudioTag.Length:
+                            tvcValues.Add(FileDisposition.Audio, AudioTag.Length).Value = uidRead.Duration;
                             break;
                     }
                 }
@@ -264,10 +264,10 @@ namespace GalroRo.BatchFileRename.Engine.Job
                     // Identify the EXIF tag value.
                     switch ((ImageTag)tdTag.ID.ID)
                     {
-                        case ImageTag.DateTime:
+                        case ImageTag.DateTaken:
                             // The date is read as a DateTime so later formatting gets a typed
                             // value or null, not raw text.
-                            tvcValues.Add(FileDisposition.Image, ImageTag.DateTime).Value = GetDateTimeValue(epcTags, ExifTags.DateTime);
+                            tvcValues.Add(FileDisposition.Image, ImageTag.DateTaken).Value = GetDateTimeValue(epcTags, ExifTags.DateTime);
                             break;
 
                         case ImageTag.Width:
@@ -298,20 +298,20 @@ namespace GalroRo.BatchFileRename.Engine.Job
                             tvcValues.Add(FileDisposition.Image, ImageTag.Description).Value = GetExifString(epcTags, ExifTags.ImageDescription);
                             break;
 
-                        case ImageTag.Comments:
-                            tvcValues.Add(FileDisposition.Image, ImageTag.Comments).Value = GetExifString(epcTags, ExifTags.UserComment);
+                        case ImageTag.Comment:
+                            tvcValues.Add(FileDisposition.Image, ImageTag.Comment).Value = GetExifString(epcTags, ExifTags.UserComment);
                             break;
 
-                        case ImageTag.Maker:
-                            tvcValues.Add(FileDisposition.Image, ImageTag.Maker).Value = GetExifString(epcTags, ExifTags.Make);
+                        case ImageTag.CameraMake:
+                            tvcValues.Add(FileDisposition.Image, ImageTag.CameraMake).Value = GetExifString(epcTags, ExifTags.Make);
                             break;
 
-                        case ImageTag.Model:
-                            tvcValues.Add(FileDisposition.Image, ImageTag.Model).Value = GetExifString(epcTags, ExifTags.Model);
+                        case ImageTag.CameraModel:
+                            tvcValues.Add(FileDisposition.Image, ImageTag.CameraModel).Value = GetExifString(epcTags, ExifTags.Model);
                             break;
 
-                        case ImageTag.FNumber:
-                            tvcValues.Add(FileDisposition.Image, ImageTag.FNumber).Value = GetExifValue(epcTags, ExifTags.FNumber);
+                        case ImageTag.FStop:
+                            tvcValues.Add(FileDisposition.Image, ImageTag.FStop).Value = GetExifValue(epcTags, ExifTags.FNumber);
                             break;
 
                         case ImageTag.ExposureTime:
@@ -322,8 +322,8 @@ namespace GalroRo.BatchFileRename.Engine.Job
                             tvcValues.Add(FileDisposition.Image, ImageTag.ISOSpeed).Value = GetExifValue(epcTags, ExifTags.ISOSpeedRatings);
                             break;
 
-                        case ImageTag.ExposureBiasValue:
-                            tvcValues.Add(FileDisposition.Image, ImageTag.ExposureBiasValue).Value = GetExifValue(epcTags, ExifTags.ExposureBiasValue);
+                        case ImageTag.ExposureBias:
+                            tvcValues.Add(FileDisposition.Image, ImageTag.ExposureBias).Value = GetExifValue(epcTags, ExifTags.ExposureBiasValue);
                             break;
 
                         case ImageTag.SubjectDistance:
@@ -338,8 +338,8 @@ namespace GalroRo.BatchFileRename.Engine.Job
                             tvcValues.Add(FileDisposition.Image, ImageTag.MaxAperture).Value = GetExifValue(epcTags, ExifTags.MaxApertureValue);
                             break;
 
-                        case ImageTag.MeteringMode:
-                            tvcValues.Add(FileDisposition.Image, ImageTag.MeteringMode).Value = (EXIF.MeterMode)GetExifEnum(epcTags, ExifTags.MeteringMode);
+                        case ImageTag.MeterMode:
+                            tvcValues.Add(FileDisposition.Image, ImageTag.MeterMode).Value = (EXIF.MeterMode)GetExifEnum(epcTags, ExifTags.MeteringMode);
                             break;
 
                         case ImageTag.LightSource:
