@@ -1,5 +1,4 @@
 using GalroRo.Interior.Threading;
-using GalroRo.Interior.Threading.Specialised;
 
 namespace GalroRo.ApplicationCore.Common.Maintenance
 	{

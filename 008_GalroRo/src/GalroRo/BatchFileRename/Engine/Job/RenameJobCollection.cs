@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using GalroRo.Interior.IO.Common;
-using GalroRo.Interior.Threading.Object;
 using GalroRo.Interior.Threading.Managment;
 using GalroRo.Interior.Threading;
 
