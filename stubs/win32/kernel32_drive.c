@@ -1,12 +1,10 @@
 /* Stand-in for kernel32.dll GetDriveTypeW under Mono, loaded through the dllmap in
    GalroRo.Windows.API.dll.config: the drive type of a mount point, read from the mount table
    (/proc/self/mounts) and, for disks, the removable flag in /sys/class/block. */
+#include "win32stub.h"
+
 #include <mntent.h>
-#include <stdint.h>
 #include <stdio.h>
-#include <stdlib.h>
-#include <string.h>
-#include "w32s_wstr.h"
 
 #define DRIVE_NO_ROOT_DIR 1
 #define DRIVE_REMOVABLE 2
@@ -36,12 +34,14 @@ static int kernel32_removable(const char *dev)
 
 uint32_t GetDriveTypeW(const uint16_t *lpRootPathName)
 {
-	char *root = lpRootPathName ? w32s_utf8(lpRootPathName, -1) : strdup("/");
-	size_t n = strlen(root);
+	char root[W32_PATH_MAX] = "/";
+	size_t n;
 	uint32_t type = DRIVE_NO_ROOT_DIR;
 	struct mntent *me;
 	FILE *f;
 
+	if (lpRootPathName && w32_path(lpRootPathName, root) != 0) return DRIVE_NO_ROOT_DIR;
+	n = strlen(root);
 	while (n > 1 && root[n - 1] == '/') root[--n] = 0;
 	if ((f = setmntent("/proc/self/mounts", "r"))) {
 		/* The last entry for a mount point is the one in effect. */
@@ -56,6 +56,5 @@ uint32_t GetDriveTypeW(const uint16_t *lpRootPathName)
 		}
 		endmntent(f);
 	}
-	free(root);
 	return type;
 }

@@ -1,17 +1,15 @@
 /* Stand-in for shell32.dll (SHGetFileInfoW, SHFileOperationW) under Mono, loaded through the
    dllmap in GalroRo.Windows.API.dll.config. Icons come back as blank libgdiplus icons; deleting
    with FOF_ALLOWUNDO moves the files to the freedesktop trash ($XDG_DATA_HOME/Trash). */
-#include <errno.h>
+#include "win32stub.h"
+#include "hicon.h"
+
 #include <fcntl.h>
-#include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
-#include <string.h>
 #include <sys/stat.h>
 #include <time.h>
 #include <unistd.h>
-#include "w32s_wstr.h"
-#include "w32s_icon.h"
 
 #define SHGFI_SMALLICON 0x1
 #define SHGFI_USEFILEATTRIBUTES 0x10
@@ -19,7 +17,6 @@
 #define FO_DELETE 3
 #define FOF_ALLOWUNDO 0x40
 #define DE_INVALIDFILES 0x7C
-#define ERROR_ACCESS_DENIED 5
 
 typedef struct {
 	void *hIcon;
@@ -43,10 +40,10 @@ typedef struct {
 /* A blank (transparent) square icon of iSize pixels. */
 static void *shell32_blank_icon(int iSize)
 {
-	int (*create)(int, int, int, int, void *, void **) = w32s_gdip("GdipCreateBitmapFromScan0");
-	int (*to_icon)(void *, void **) = w32s_gdip("GdipCreateHICONFromBitmap");
-	int (*dispose)(void *) = w32s_gdip("GdipDisposeImage");
-	int (*startup)(uintptr_t *, const void *, void *) = w32s_gdip("GdiplusStartup");
+	int (*create)(int, int, int, int, void *, void **) = hicon_gdip("GdipCreateBitmapFromScan0");
+	int (*to_icon)(void *, void **) = hicon_gdip("GdipCreateHICONFromBitmap");
+	int (*dispose)(void *) = hicon_gdip("GdipDisposeImage");
+	int (*startup)(uintptr_t *, const void *, void *) = hicon_gdip("GdiplusStartup");
 	struct { uint32_t version; void *callback; int32_t noThread, noCodecs; } input = { 1, NULL, 0, 0 };
 	uintptr_t token;
 	void *bmp = NULL, *icon = NULL;
@@ -66,13 +63,11 @@ static void *shell32_blank_icon(int iSize)
 uintptr_t SHGetFileInfoW(const uint16_t *pszPath, uint32_t dwFileAttributes, SHFILEINFOW *psfi, uint32_t cbFileInfo, uint32_t uFlags)
 {
 	struct stat st;
-	char *path;
+	char path[W32_PATH_MAX];
 	int exists;
 
 	if (!pszPath || !psfi) return 0;
-	path = w32s_utf8(pszPath, -1);
-	exists = stat(path, &st) == 0;
-	free(path);
+	exists = w32_path(pszPath, path) == 0 && stat(path, &st) == 0;
 	/* Without SHGFI_USEFILEATTRIBUTES the file itself must exist. */
 	if (!(uFlags & SHGFI_USEFILEATTRIBUTES) && !exists) return 0;
 
@@ -137,6 +132,7 @@ int32_t SHFileOperationW(SHFILEOPSTRUCTW *lpFileOp)
 	char trash[4096], dir[4096];
 	const char *home = getenv("XDG_DATA_HOME");
 	const uint16_t *w;
+	size_t len;
 	int32_t ret = 0;
 
 	if (!lpFileOp || !lpFileOp->pFrom) return DE_INVALIDFILES;
@@ -146,19 +142,15 @@ int32_t SHFileOperationW(SHFILEOPSTRUCTW *lpFileOp)
 	if (home && *home) snprintf(trash, sizeof(trash), "%s/Trash", home);
 	else snprintf(trash, sizeof(trash), "%s/.local/share/Trash", getenv("HOME") ? getenv("HOME") : "");
 	snprintf(dir, sizeof(dir), "%s/files", trash);
-	if (shell32_mkdirs(dir) != 0) return ERROR_ACCESS_DENIED;
+	if (shell32_mkdirs(dir) != 0) return w32_error_from_errno(errno);
 	snprintf(dir, sizeof(dir), "%s/info", trash);
-	if (shell32_mkdirs(dir) != 0) return ERROR_ACCESS_DENIED;
+	if (shell32_mkdirs(dir) != 0) return w32_error_from_errno(errno);
 
 	/* pFrom is a list of NUL-terminated paths ending with an empty one. */
-	for (w = lpFileOp->pFrom; *w; ) {
-		long len = 0;
-		char *path;
-		while (w[len]) len++;
-		path = w32s_utf8(w, len);
-		if (shell32_trash(trash, path) != 0 && ret == 0) ret = errno == ENOENT ? DE_INVALIDFILES : ERROR_ACCESS_DENIED;
-		free(path);
-		w += len + 1;
+	for (w = lpFileOp->pFrom; *w; w += len + 1) {
+		char path[W32_PATH_MAX];
+		for (len = 0; w[len]; len++);
+		if ((w32_path(w, path) != 0 || shell32_trash(trash, path) != 0) && ret == 0) ret = w32_error_from_errno(errno);
 	}
 	lpFileOp->fAnyOperationsAborted = 0;
 	return ret;

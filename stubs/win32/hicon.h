@@ -1,12 +1,12 @@
 /* Stand-in helper for stubs/win32 (shell32.c, user32.c): under Mono an HICON is a libgdiplus
    image handle, so icons are made and freed through libgdiplus, loaded with dlopen. */
-#ifndef W32S_ICON_H
-#define W32S_ICON_H
+#ifndef HICON_H
+#define HICON_H
 #include <dlfcn.h>
 #include <stddef.h>
 
 /* Returns the libgdiplus function named, or NULL when the library is not there. */
-static void *w32s_gdip(const char *name)
+static void *hicon_gdip(const char *name)
 {
 	static void *lib;
 	if (!lib) lib = dlopen("libgdiplus.so.0", RTLD_NOW);
