@@ -8,15 +8,27 @@ namespace GalroRo.Windows.API.Helper
     public static class User
     {
         /// <summary>
-        /// Gets the control holding the keyboard focus in the active form, or null.
+        /// Gets the control of this program that holds the keyboard focus, or null.
         /// </summary>
         public static Control GetCurrentFocus()
         {
-            Control ctrlFocus = Form.ActiveForm;
+            foreach (Form frmOpen in Application.OpenForms)
+            {
+                Control ctrlFocus = FindFocus(frmOpen);
+                if (ctrlFocus != null) return ctrlFocus;
+            }
+            return null;
+        }
 
-            while (ctrlFocus is ContainerControl && ((ContainerControl)ctrlFocus).ActiveControl != null)
-                ctrlFocus = ((ContainerControl)ctrlFocus).ActiveControl;
-            return ctrlFocus == Form.ActiveForm ? null : ctrlFocus;
+        private static Control FindFocus(Control ctrlParent)
+        {
+            if (ctrlParent.Focused) return ctrlParent;
+            foreach (Control ctrlChild in ctrlParent.Controls)
+            {
+                Control ctrlFocus = FindFocus(ctrlChild);
+                if (ctrlFocus != null) return ctrlFocus;
+            }
+            return null;
         }
     }
 }
