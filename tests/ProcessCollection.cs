@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using GalroRo.ApplicationCore.Common;
+using GalroRo.ApplicationCore.Forms;
 using Xunit;
 
 namespace BatchFileRename.Tests
@@ -52,11 +53,22 @@ namespace BatchFileRename.Tests
 			return new TestContext();
 		}
 
-		/// <summary>A program's context with maintenance, its paths under Root.</summary>
-		private class TestContext : ExecutionContextCommon
+		/// <summary>A forms program's context (with maintenance), its paths under Root.</summary>
+		public class TestContext : ExecutionContextForm
 		{
-			public TestContext() : base(true)
+			/// <summary>The version NewVersionAvailable was last told of.</summary>
+			public string NewVersion;
+
+			public TestContext()
 			{
+				// The version is read from the entry exe, here the test host, whose product version
+				// ("18.7.0-release-...") is no System.Version: the tests run as product version 1.0.
+				typeof(ExecutionContextCommon).GetField("_strVerProductVersion", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(this, "1.0.0.0");
+			}
+
+			public override void NewVersionAvailable(string strVersion)
+			{
+				NewVersion = strVersion;
 			}
 
 			protected override void InitialisePaths()
