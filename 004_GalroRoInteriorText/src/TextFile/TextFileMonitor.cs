@@ -28,6 +28,9 @@ namespace GalroRo.Interior.Text.TextFile
         /// Dispose</summary>
         public void Dispose()
         {
+            // The thread is stopped before taking the lock: its last act, ResetLines, takes the
+            // lock too, so stopping it under the lock would wait for ever.
+            Stop();
             lock (m_objLock)
             {
                 Dispose(true);

@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using GalroRo.Interior.Text.TextFile;
+using Xunit;
+
+namespace BatchFileRename.Tests.Text
+{
+    public class TextFileTests
+    {
+        [Fact]
+        public void TextDataReader_ReadsCsvFile()
+        {
+            string strFile = Path.GetTempFileName();
+            File.WriteAllText(strFile, "name,size\r\n\"a, b\",1\r\nc,2\r\n");
+            using (TextDataReader tdr = new TextDataReader(strFile, true))
+            {
+                tdr.FieldOpen = '"';
+                Assert.True(tdr.Read());
+                Assert.Equal("a, b", tdr["name"]);
+                Assert.True(tdr.Read());
+                Assert.Equal(2, tdr.GetInt32("size"));
+                Assert.False(tdr.Read());
+            }
+            File.Delete(strFile);
+        }
+
+        [Fact]
+        public void TextFileMonitor_FollowsAppendedLines()
+        {
+            string strFile = Path.GetTempFileName();
+            File.WriteAllText(strFile, "first\r\nsecond\r\n");
+            List<TextSourceChange> lstChanges = new List<TextSourceChange>();
+            using (TextFileMonitor tfm = new TextFileMonitor())
+            {
+                tfm.Changed += (s, e) => { lock (lstChanges) lstChanges.Add(e); };
+                Assert.True(tfm.Start(strFile));
+                Assert.True(WaitFor(() => tfm.Count == 2));
+                File.AppendAllText(strFile, "third\r\n");
+                Assert.True(WaitFor(() => lstChanges.Exists(c => c.Change == TextSourceChange.Action.Added && c.LastLine == 3)));
+                Assert.Equal("third", tfm[2]);
+                Assert.Equal("first", tfm[0]);
+            }
+            File.Delete(strFile);
+        }
+
+        static bool WaitFor(System.Func<bool> fnTest)
+        {
+            Stopwatch sw = Stopwatch.StartNew();
+            while (sw.ElapsedMilliseconds < 15000)
+            {
+                if (fnTest())
+                    return true;
+                Thread.Sleep(50);
+            }
+            return false;
+        }
+
+        [Fact]
+        public void LogWriterTraceListener_WritesIndentedLines()
+        {
+            string strFile = Path.GetTempFileName();
+            LogWriterTraceListener lwtl = new LogWriterTraceListener(new LogWriter(strFile));
+            lwtl.WriteLine("start");
+            lwtl.IndentLevel = 1;
+            lwtl.Write("a");
+            lwtl.WriteLine("b");
+            lwtl.Close();
+            lwtl.WriteLine("after close");
+            Assert.Equal("start\n\tab\n".Replace("\n", System.Environment.NewLine), File.ReadAllText(strFile));
+            File.Delete(strFile);
+        }
+    }
+}
