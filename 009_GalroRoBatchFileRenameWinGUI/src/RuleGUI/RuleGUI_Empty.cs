@@ -1,0 +1,25 @@
+using System.Windows.Forms;
+using GalroRo.BatchFileRename.Engine.Rules;
+
+namespace GalroRo.BatchFileRename.WinGUI.RuleGUI
+{
+  /// <summary>
+  /// Placeholder editor, shown when no rule is selected or a rule has no settings editor
+  /// </summary>
+  public class RuleGUI_Empty : RuleGUI_Base
+  {
+    private Label _lblPrompt = new Label();
+
+    public RuleGUI_Empty()
+    {
+      _lblPrompt.Dock = DockStyle.Fill;
+      _lblPrompt.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+      Controls.Add(_lblPrompt);
+    }
+
+    protected override void Rule_Show(Rule_Base rbRule)
+    {
+      _lblPrompt.Text = (rbRule == null) ? "Select a rule to edit its settings" : rbRule.Name;
+    }
+  }
+}
