@@ -215,7 +215,7 @@ namespace GalroRo.BatchFileRename.WinGUI
 
 		private void RenameFiles_BeforeRefresh(object sender, EventArgs e)
 		{
-			// A refresh rebuilds the list from the Added events that follow it.
+			// A refresh rebuilds the list from the PhysicalLoad events that follow it.
 			this.Clear();
 		}
 
@@ -223,12 +223,12 @@ namespace GalroRo.BatchFileRename.WinGUI
 		{
 			switch (e.Change)
 			{
-				case FileUpdateType.Added:
+				case FileUpdateType.PhysicalLoad:
 					{
 						this.Add(new FileListView(e.Item));
 						break;
 					}
-				case FileUpdateType.Modified:
+				case FileUpdateType.PhysicalRefresh:
 					{
 						FileListView flvCurrent = (e.Item.Tag as FileListView);
 						if (flvCurrent != null)
@@ -237,7 +237,7 @@ namespace GalroRo.BatchFileRename.WinGUI
 						}
 						break;
 					}
-				case FileUpdateType.Deleted:
+				case FileUpdateType.PhysicalDelete:
 					{
 						FileListView flvCurrent = (e.Item.Tag as FileListView);
 						if (flvCurrent != null)
@@ -268,10 +268,10 @@ namespace GalroRo.BatchFileRename.WinGUI
 			{
 				flvCurrent._RefreshNewIcon();
 
-				// The count only includes files that are both marked and have a Success new-name
+				// The count only includes files that are both marked and have a Changed new-name
 				// state, so MarkedChangeCount reads 3 when 5 files are marked and 3 of them rename
 				// cleanly.
-				if ((flvCurrent.Marked == true) && (e.Item.NewNameState == RenameFile.Status.Success))
+				if ((flvCurrent.Marked == true) && (e.Item.NewNameState == RenameFile.Status.Changed))
 				{
 					m_intMarkedChangeCount++;
 				}

@@ -162,7 +162,7 @@ namespace GalroRo.BatchFileRename.WinGUI
 			Rule_FileTagAdd rNew = new Rule_FileTagAdd();
 			// The category chooses which tag family the new rule draws from. The toolbar buttons
 			// below build the same two rules.
-			rNew.Category = FileDisposition.Music;
+			rNew.Category = FileDisposition.Audio;
 			rcRules.Add(rNew);
 		}
 
@@ -193,7 +193,7 @@ namespace GalroRo.BatchFileRename.WinGUI
 		{
 			RuleCollection rcRules = m_fsCurrentFiles.RuleSet.Rules;
 			Rule_FileTagAdd rNew = new Rule_FileTagAdd();
-			rNew.Category = FileDisposition.Music;
+			rNew.Category = FileDisposition.Audio;
 			rcRules.Add(rNew);
 		}
 
@@ -474,19 +474,19 @@ namespace GalroRo.BatchFileRename.WinGUI
 					FileListView flvFile = m_blstFiles[e.RowIndex];
 					switch (flvFile.NewNameState)
 					{
-						case RenameFile.Status.Unchanged:
+						case RenameFile.Status.SameName:
 							e.ToolTipText = "File name will not be changed";
 							break;
 						case RenameFile.Status.Changed:
 							e.ToolTipText = "File name will be changed from '" + flvFile.CurrentName + "' to '" + flvFile.NewName + "'";
 							break;
-						case RenameFile.Status.Conflict:
+						case RenameFile.Status.Changed_Conflict:
 							e.ToolTipText = "The new name '" + flvFile.NewName + "' is in conflict with another file";
 							break;
 						case RenameFile.Status.Renamed:
 							e.ToolTipText = "The file was renamed to '" + flvFile.NewName + "'";
 							break;
-						case RenameFile.Status.Error:
+						case RenameFile.Status.Renamed_Error:
 							e.ToolTipText = "There was an error renaming the file to '" + flvFile.NewName + "'";
 							if (flvFile.LastError != null)
 							{  // Add the error detail

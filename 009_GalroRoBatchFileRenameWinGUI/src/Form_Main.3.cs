@@ -6,7 +6,7 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using GalroRo.BatchFileRename.Engine;
-using GalroRo.BatchFileRename.Engine.Bits;
+using BatchFileRename.Engine.Bits;
 using GalroRo.BatchFileRename.Engine.Rules;
 using GalroRo.BatchFileRename.WinGUI.RuleGUI;
 using GalroRo.Interior;

@@ -223,7 +223,7 @@ namespace GalroRo.BatchFileRename.WinGUI
 
       for (Int32 intMarked = 0; intMarked < m_blstFiles.Count; intMarked++)
       {
-        m_blstFiles[intMarked].Marked = (m_blstFiles[intMarked].NewNameState == Engine.RenameFile.Status.changed);
+        m_blstFiles[intMarked].Marked = (m_blstFiles[intMarked].NewNameState == Engine.RenameFile.Status.Changed);
       }
 
       m_blstFiles.HoldMarkChangedEvents = false;

@@ -39,7 +39,7 @@ namespace GalroRo.BatchFileRename.WinGUI
       m_hmHelpTopics.AddType(typeof(RuleGUI_TextReplace), "311");
       m_hmHelpTopics.AddType(typeof(RuleGUI_NumbersReplace), "312");
       m_hmHelpTopics.AddType(typeof(RuleGUI_DateTimeReplace), "313");
-      m_hmHelpTopics.AddType(typeof(RuleGUI_ChangeCase), "313");
+      m_hmHelpTopics.AddType(typeof(RuleGUI_ChangeCase), "314");
       m_hmHelpTopics.AddType(typeof(RuleGUI_SplitName), "315");
       m_hmHelpTopics.AddType(typeof(Form_Progress), "206");
       m_hmHelpTopics.AddType(typeof(Form_ManageRuleSet), "207");

@@ -15,6 +15,7 @@ namespace GalroRo.BatchFileRename.WinGUI.RuleGUI
       _lblPrompt.Dock = DockStyle.Fill;
       _lblPrompt.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
       Controls.Add(_lblPrompt);
+      Rule_Show(null);
     }
 
     protected override void Rule_Show(Rule_Base rbRule)
