@@ -85,7 +85,7 @@ namespace GalroRo.BatchFileRename.CommandLine
          {
             if (isRollback)
             {
-               Trace.WriteLine("Rolling back " + renameJobCollection.ErroredCount + " files:");
+               Trace.WriteLine("Rolling back " + renameJobCollection.RenamedCount + " files:");
                Trace.WriteLine(string.Empty);
                renameJobCollection.RollbackFiles(new MonitorInline());
             }

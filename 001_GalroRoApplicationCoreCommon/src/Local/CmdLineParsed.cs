@@ -123,7 +123,7 @@ namespace GalroRo.ApplicationCore.Common.Local
 		private void ProcessArgs( string[] astrArgs )
 			{
 			// Initialisation
-			Regex	rexOption	= new Regex( @"/(?<opt>\w+)(:(?<value>.*))?", RegexOptions.IgnoreCase | RegexOptions.Compiled );
+			Regex	rexOption	= new Regex( @"^/(?<opt>\w+|\?)(:(?<value>.*))?$", RegexOptions.IgnoreCase | RegexOptions.Compiled );
 
 			// Loop through the arguments
 			for( int iCount = 1; iCount < astrArgs.Length; iCount++ )

@@ -4,7 +4,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 
 using GalroRo.BatchFileRename.Engine.Rules;
-using GalroRo.BatchFileRename.Engine.Rules.Common;
 using GalroRo.BatchFileRename.Engine.Job;
 
 using BatchFileRename.Engine.Events;
