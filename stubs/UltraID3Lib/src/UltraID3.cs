@@ -66,8 +66,9 @@ namespace HundredMilesSoftware.UltraID3Lib
                     _mfiFirst = new MPEGFrameInfo(tfRead.Properties.AudioBitrate);
                 }
 
-                foreach (string strReason in tfRead.CorruptionReasons)
-                    _lstExceptions.Add(new ID3MetaDataException(ID3ExceptionLevels.Error, strReason));
+                if (tfRead.PossiblyCorrupt)
+                    foreach (string strReason in tfRead.CorruptionReasons)
+                        _lstExceptions.Add(new ID3MetaDataException(ID3ExceptionLevels.Error, strReason));
             }
         }
 
