@@ -1,7 +1,8 @@
 using System;
 using System.IO;
 using GalroRo.ApplicationCore.Common;
-using GalroRo.ApplicationCore.Forms;
+using GalroRo.ApplicationCore.Common.Local;
+using GalroRo.BatchFileRename.WinGUI;
 using Xunit;
 
 namespace BatchFileRename.Tests
@@ -13,10 +14,9 @@ namespace BatchFileRename.Tests
 	/// Only ONE ExecutionContextCommon can exist per process, ever (a second construction throws
 	/// even after the first closed), so no test constructs one: take ProcessFixture in the test
 	/// class constructor and use fixture.Context, created on first use and never closed.
-	/// A later test that needs a more derived context (e.g. the GUI's ExecutionContext for
-	/// Form_Main) changes Create() to build a subclass of that class with InitialisePaths sent
-	/// to Root as TestContext does; all contexts derive from ExecutionContextCommon, so the tests
-	/// using Context keep working. The command-line program makes its own context in
+	/// The context is a subclass of the GUI's ExecutionContext (the most derived one) with
+	/// InitialisePaths sent to Root; all contexts derive from ExecutionContextCommon, so the tests
+	/// using Context as a more basic one keep working. The command-line program makes its own context in
 	/// Embedded_Main: run it as a child process instead.
 	/// Needs tests/xunit.runner.json "appDomain": "denied": inside xunit's own AppDomain Mono
 	/// gives Assembly.GetEntryAssembly() null, which the context reads.
@@ -53,8 +53,8 @@ namespace BatchFileRename.Tests
 			return new TestContext();
 		}
 
-		/// <summary>A forms program's context (with maintenance), its paths under Root.</summary>
-		public class TestContext : ExecutionContextForm
+		/// <summary>The GUI program's context (a forms program's, with maintenance), its paths under Root.</summary>
+		public class TestContext : GalroRo.BatchFileRename.WinGUI.ExecutionContext
 		{
 			/// <summary>The version NewVersionAvailable was last told of.</summary>
 			public string NewVersion;
@@ -69,6 +69,16 @@ namespace BatchFileRename.Tests
 			public override void NewVersionAvailable(string strVersion)
 			{
 				NewVersion = strVersion;
+			}
+
+			/// <summary>Starts the GUI as Main does with the folder on its command line (saved window
+			/// state cleared); gives the main window it opened.</summary>
+			public Form_Main OpenMain(string strFolder)
+			{
+				typeof(ExecutionContextCommon).GetField("_clpCmdLine", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(this, new CmdLineParsed(new[] { ExePath, strFolder }));
+				UserSettings.AddPath("MainWindow").Children.Clear();
+				ApplicationInitialise();
+				return (Form_Main)Forms[Forms.Count - 1];
 			}
 
 			protected override void InitialisePaths()

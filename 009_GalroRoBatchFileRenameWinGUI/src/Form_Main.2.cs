@@ -220,7 +220,7 @@ namespace GalroRo.BatchFileRename.WinGUI
 				Stack stkIndices = new Stack(lvRules.SelectedIndices);
 				// Rule updates are begun and the timer is started before the removals, not after
 				// them.
-				m_fsCurrentFiles.BeginRuleUpdates();
+				if (!timRules.Enabled) m_fsCurrentFiles.BeginRuleUpdates();
 				timRules.Enabled = true;
 				while (stkIndices.Count > 0)
 				{
@@ -736,7 +736,10 @@ namespace GalroRo.BatchFileRename.WinGUI
 		/// <param name="intMaxWidth">Largest allowed width</param>
 		private void AutoSizeColumn(DataGridViewColumn dgvcResize, int intMaxWidth)
 		{
-			int intPreferredWidth = dgvcResize.GetPreferredWidth(DataGridViewAutoSizeColumnMode.DisplayedCells, true);
+			// The grid sizes the column to its content first: under Mono GetPreferredWidth gives only
+			// the minimum width.
+			dgvcResize.DataGridView.AutoResizeColumn(dgvcResize.Index, DataGridViewAutoSizeColumnMode.DisplayedCells);
+			int intPreferredWidth = dgvcResize.Width;
 			// For example, a preferred width of 650 gives 400, and a preferred width of 180 stays
 			// 180.
 			dgvcResize.Width = Math.Min(intPreferredWidth, intMaxWidth);

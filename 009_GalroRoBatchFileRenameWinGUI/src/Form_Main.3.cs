@@ -69,8 +69,8 @@ namespace GalroRo.BatchFileRename.WinGUI
     {
       Rule_Base rule_index = m_fsCurrentFiles.RuleSet.Rules[e.Item.Index];
       // Rule updates are held open and closed by timRules, so several checks in a row end in one
-      // batch update.
-      m_fsCurrentFiles.BeginRuleUpdates();
+      // batch update: only a change with the timer off opens the batch (holds nest).
+      if (!timRules.Enabled) m_fsCurrentFiles.BeginRuleUpdates();
       timRules.Enabled = true;
 
       // stop recursive cycle with rule sets
@@ -170,9 +170,9 @@ namespace GalroRo.BatchFileRename.WinGUI
 
     private void tsmiRuleEnableAll_Click(object sender, EventArgs e)
     {
-      // Opens one batch before checking every item; each ItemChecked also restarts the timer,
-      // which only closes it once.
-      m_fsCurrentFiles.BeginRuleUpdates();
+      // Opens one batch before checking every item; each ItemChecked finds the timer running and
+      // joins that batch, which the timer closes once.
+      if (!timRules.Enabled) m_fsCurrentFiles.BeginRuleUpdates();
       timRules.Enabled = true;
 
       foreach (ListViewItem lvi_Rule in lvRules.Items)
@@ -183,7 +183,7 @@ namespace GalroRo.BatchFileRename.WinGUI
 
     private void tsmiRuleEnableNone_Click(object sender, EventArgs e)
     {
-      m_fsCurrentFiles.BeginRuleUpdates();
+      if (!timRules.Enabled) m_fsCurrentFiles.BeginRuleUpdates();
       timRules.Enabled = true;
 
       foreach (ListViewItem lvi_Rule in lvRules.Items)

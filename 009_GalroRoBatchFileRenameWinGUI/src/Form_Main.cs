@@ -612,7 +612,7 @@ namespace GalroRo.BatchFileRename.WinGUI
             // Rule updates are held while rules are reordered, and the timer is switched on here.
             // The rule-list handlers can check the moving flag to tell that a reorder is under
             // way.
-            m_fsCurrentFiles.BeginRuleUpdates();
+            if (!timRules.Enabled) m_fsCurrentFiles.BeginRuleUpdates();
             timRules.Enabled = true;
             m_bMovingRules = true;
 
@@ -652,7 +652,7 @@ namespace GalroRo.BatchFileRename.WinGUI
             // the index plus one inside the list.
             int intPos = lvRules.Items.Count - 2;
 
-            m_fsCurrentFiles.BeginRuleUpdates();
+            if (!timRules.Enabled) m_fsCurrentFiles.BeginRuleUpdates();
             timRules.Enabled = true;
             m_bMovingRules = true;
 
