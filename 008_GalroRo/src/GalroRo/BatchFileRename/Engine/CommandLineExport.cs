@@ -123,6 +123,13 @@ namespace GalroRo.BatchFileRename.Engine
 				this.CopyBinary("GalroRo.Interior.Text.dll");
 				this.CopyBinary("ExifLib.dll");
 				this.CopyBinary("UltraID3Lib.dll");
+				// The tag libraries' stand-ins hand on to these; the .so stands in for kernel32
+				// under Mono, where the .dll.config maps it.
+				this.CopyBinary("MetadataExtractor.dll");
+				this.CopyBinary("XmpCore.dll");
+				this.CopyBinary("TagLibSharp.dll");
+				this.CopyBinary("GalroRo.Interior.IO.dll.config");
+				this.CopyBinary("libwin32stub.so");
 
 				string strRuleSetFile = m_strDestDirectory + Path.DirectorySeparatorChar + this.m_strName + ".ruleset";
 				SaveRules(strRuleSetFile);
