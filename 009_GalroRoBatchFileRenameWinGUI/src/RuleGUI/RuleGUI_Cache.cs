@@ -14,6 +14,20 @@ namespace GalroRo.BatchFileRename.WinGUI.RuleGUI
     /// </summary>
     private static readonly Dictionary<Type, Func<RuleGUI_Base>> s_dicCreate = new Dictionary<Type, Func<RuleGUI_Base>>
     {
+      { typeof(Rule_TextAdd), () => new RuleGUI_TextAdd() },
+      { typeof(Rule_SpaceAdd), () => new RuleGUI_SpaceAdd() },
+      { typeof(Rule_PathNameAdd), () => new RuleGUI_PathNameAdd() },
+      { typeof(Rule_NumbersAdd), () => new RuleGUI_NumbersAdd() },
+      { typeof(Rule_DateTimeAdd), () => new RuleGUI_DateTimeAdd() },
+      { typeof(Rule_FileTagAdd), () => new RuleGUI_FileTagAdd() },
+      { typeof(Rule_SpaceRemove), () => new RuleGUI_SpaceRemove() },
+      { typeof(Rule_TextRemove), () => new RuleGUI_TextRemove() },
+      { typeof(Rule_NumbersRemove), () => new RuleGUI_NumbersRemove() },
+      { typeof(Rule_TextReplace), () => new RuleGUI_TextReplace() },
+      { typeof(Rule_NumbersReplace), () => new RuleGUI_NumbersReplace() },
+      { typeof(Rule_DateTimeReplace), () => new RuleGUI_DateTimeReplace() },
+      { typeof(Rule_ChangeCase), () => new RuleGUI_ChangeCase() },
+      { typeof(Rule_SplitName), () => new RuleGUI_SplitName() },
     };
 
     private Dictionary<Type, RuleGUI_Base> _dicEditors = new Dictionary<Type, RuleGUI_Base>();
