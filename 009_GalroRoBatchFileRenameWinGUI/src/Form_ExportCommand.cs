@@ -50,7 +50,7 @@ namespace GalroRo.BatchFileRename.WinGUI
             cbCreateSubDir.Text = "Put the files in a sub-folder named after the batch";
             cbCreateSubDir.SetBounds(92, 72, 300, 20);
             cbRollback.Name = "cbRollback";
-            cbRollback.Text = "Undo the renames when done (test run)";
+            cbRollback.Text = "Roll back all renames if one fails";
             cbRollback.SetBounds(92, 96, 300, 20);
 
             btnOK.Name = "btnOK";
