@@ -68,7 +68,7 @@ namespace BatchFileRename.Tests.GUI
 		}
 
 		/// <summary>Pumps the window's messages until the condition holds or 20 s pass.</summary>
-		private static void Until(Func<bool> fnDone)
+		internal static void Until(Func<bool> fnDone)
 		{
 			Stopwatch swWait = Stopwatch.StartNew();
 			while (!fnDone() && swWait.ElapsedMilliseconds < 20000)
