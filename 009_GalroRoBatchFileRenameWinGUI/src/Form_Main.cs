@@ -190,6 +190,10 @@ namespace GalroRo.BatchFileRename.WinGUI
             // so the first scan uses the restored folder and filter and not the designer defaults.
             // They are released at the end of the load handler.
             m_fsCurrentFiles.RefreshHold();
+            // The scan's events are marshalled with InvokeRequired, which is false until the
+            // handle is made; Mono raises Load (which starts the scan) before it has finished
+            // making the handle in Show, so the handle is made here, on this thread.
+            CreateHandle();
             m_mlFilters = new MRUList(cbFileFilter);
 
             m_fsCurrentFiles.RuleSetAttatched += new RuleSetChangedEventHandler(CurrentFiles_RuleSetAttatched);

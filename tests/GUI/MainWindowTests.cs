@@ -158,6 +158,23 @@ namespace BatchFileRename.Tests.GUI
 			});
 		}
 
+		/// <summary>The scan's events reach the window through InvokeRequired: a worker thread is
+		/// told to invoke before the window is shown (Mono raises Load, which starts the scan,
+		/// while Show is still making the handle).</summary>
+		[Fact]
+		public void NewWindow_TellsAWorkerThreadToInvoke()
+		{
+			using (Form_Main frmNew = new Form_Main())
+			{
+				bool bInvoke = false;
+				Thread thrWorker = new Thread(() => bInvoke = frmNew.InvokeRequired);
+
+				thrWorker.Start();
+				thrWorker.Join();
+				Assert.True(bInvoke);
+			}
+		}
+
 		[Fact]
 		public void LaterLaunch_FolderOpensInANewWindowOnce()
 		{

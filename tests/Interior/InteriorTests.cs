@@ -131,6 +131,38 @@ namespace BatchFileRename.Tests.Interior
 			}
 		}
 
+		/// <summary>A task pushed between the idle thread's test for tasks and its stop still runs.</summary>
+		[Fact]
+		public void ThreadQueue_TaskPushedAsTheThreadStopsRuns()
+		{
+			using (SlowStopQueue ssqTest = new SlowStopQueue())
+			{
+				LoopTask ltLate = new LoopTask("late", true);
+
+				ssqTest.Queue(new LoopTask("first", true));
+				Assert.True(ssqTest.Emptied.WaitOne(10000));
+				ssqTest.Queue(ltLate);
+				Assert.True(SpinWait.SpinUntil(() => !ltLate.IsExecuting(), 10000));
+			}
+		}
+
+		/// <summary>Stops itself 50 ms after it finds no task waiting.</summary>
+		private class SlowStopQueue : TestQueue
+		{
+			public readonly AutoResetEvent Emptied = new AutoResetEvent(false);
+
+			protected override int OnIdle()
+			{
+				if (TasksQueued == 0)
+				{
+					Emptied.Set();
+					Thread.Sleep(50);
+					Thread_Stop();
+				}
+				return Timeout.Infinite;
+			}
+		}
+
 		private class TestQueue : ThreadQueue<LoopTask, ExecutorThread<LoopTask>>
 		{
 			public readonly List<string> Ran = new List<string>();

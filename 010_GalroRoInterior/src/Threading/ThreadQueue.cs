@@ -119,8 +119,9 @@ namespace GalroRo.Interior.Threading
 		}
 
 		/// <summary>
-		/// Called on the queue's thread when no task waits. Returns the time to wait (ms) before
-		/// it is called again unless a task is pushed; the base waits for a push.
+		/// Called on the queue's thread when no task waits, under the queue's lock so that no Push
+		/// and Thread_Start can come between its test and a Thread_Stop. Returns the time to wait
+		/// (ms) before it is called again unless a task is pushed; the base waits for a push.
 		/// </summary>
 		protected virtual int OnIdle()
 		{
@@ -148,6 +149,7 @@ namespace GalroRo.Interior.Threading
 			while (true)
 			{
 				TTask tTask;
+				int intWait = Timeout.Infinite;
 
 				lock (m_objLock)
 				{
@@ -158,6 +160,8 @@ namespace GalroRo.Interior.Threading
 					}
 					tTask = m_tlTasks.Pop();
 					m_teExecutor.m_tCurrent = tTask;
+					if (tTask == null)
+						intWait = OnIdle();
 				}
 
 				if (tTask != null)
@@ -170,7 +174,7 @@ namespace GalroRo.Interior.Threading
 				}
 				else
 				{
-					m_areWake.WaitOne(OnIdle());
+					m_areWake.WaitOne(intWait);
 				}
 			}
 		}
