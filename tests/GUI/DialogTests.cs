@@ -74,13 +74,8 @@ namespace BatchFileRename.Tests.GUI
 
         private static void PumpUntil(Func<bool> fnDone)
         {
-            Stopwatch swWait = Stopwatch.StartNew();
-            while (!fnDone())
-            {
-                Assert.True(swWait.ElapsedMilliseconds < 20000, "timed out");
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
+            MainWindowTests.Until(fnDone);
+            Assert.True(fnDone(), "timed out");
         }
 
         /// <summary>
