@@ -32,11 +32,8 @@ namespace GalroRo.Interior.Forms.Collections
         /// </summary>
         protected override void ApplySortCore(PropertyDescriptor prop, ListSortDirection direction)
         {
-            List<T> lstItems = Items as List<T>;
-
-            if (lstItems == null) return;
             PropertyComparer pcSort = new PropertyComparer(typeof(T), prop.Name, direction == ListSortDirection.Descending);
-            lstItems.Sort(delegate(T x, T y) { return pcSort.Compare(x, y); });
+            ((List<T>)Items).Sort(delegate(T x, T y) { return pcSort.Compare(x, y); });
 
             m_pdSort = prop;
             m_lsdDirection = direction;

@@ -37,7 +37,7 @@ namespace GalroRo.Interior.Forms.CommandStructure
         /// </summary>
         internal TargetEntry HandlesCommand(Type typCommand)
         {
-            if (_tcParent == null || !_lstCommands.Contains(typCommand)) return null;
+            if (!_lstCommands.Contains(typCommand)) return null;
 
             CommandCache.CacheEntry ceCommand = _tcParent.Broker.Commands.Add(typCommand);
             return ceCommand.CanExecute(this) ? new TargetEntry(this, ceCommand) : null;
