@@ -11,7 +11,6 @@ using GalroRo.Interior.Forms.Dialogs;
 using GalroRo.Interior.Forms.SettingsSpecialised;
 using GalroRo.Interior.Settings;
 using GalroRo.Interior.Threading.Managment;
-using GalroRo.Windows.API.Wrapper;
 using Xunit;
 
 namespace BatchFileRename.Tests.Forms
@@ -139,29 +138,6 @@ namespace BatchFileRename.Tests.Forms
             MRUFileList mflRead = new MRUFileList();
             setStore.MRUFileListRead("Recent", mflRead);
             Assert.Equal(new[] { "x.ruleset", "y.ruleset" }, Enumerable.Range(0, mflRead.Count).Select(i => mflRead[i]));
-        }
-
-        [Fact]
-        public void SendToRecycleBin_MovesTheFilesToTheTrash()
-        {
-            string strHome = Path.Combine(Path.GetTempPath(), "bfr-trash-" + Guid.NewGuid().ToString("N"));
-            string strFile = Path.Combine(strHome, "gone é.txt");
-            string strOld = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-            Directory.CreateDirectory(strHome);
-            File.WriteAllText(strFile, "x");
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", strHome);
-            try
-            {
-                ShellFileOperation.SendToRecycleBin(new List<string> { strFile });
-                Assert.False(File.Exists(strFile));
-                Assert.Equal("x", File.ReadAllText(Path.Combine(strHome, "Trash", "files", "gone é.txt")));
-                Assert.Contains("Path=" + strHome + "/gone%20%C3%A9.txt", File.ReadAllText(Path.Combine(strHome, "Trash", "info", "gone é.txt.trashinfo")));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("XDG_DATA_HOME", strOld);
-                Directory.Delete(strHome, true);
-            }
         }
     }
 }

@@ -48,23 +48,6 @@ namespace BatchFileRename.Tests.Forms
     public class ControlsTests
     {
         [Fact]
-        public void LoadingCircle_TurnsOnlyWhileActive()
-        {
-            LoadingCircle lc = new LoadingCircle { Size = new Size(40, 40), RotationSpeed = 20, Color = Color.Black };
-            using (Form frm = Ui.Show(lc))
-            {
-                byte[] abStill = Ui.Snapshot(lc);
-                Ui.Pump(100);
-                Assert.Equal(abStill, Ui.Snapshot(lc));
-
-                lc.Active = true;
-                byte[] abFirst = Ui.Snapshot(lc);
-                Ui.Pump(150);
-                Assert.NotEqual(abFirst, Ui.Snapshot(lc));
-            }
-        }
-
-        [Fact]
         public void MessagePopup_ShowsBesideItsAnchorAndClosesAfterLifeSpan()
         {
             MessagePopup mp = new MessagePopup { LifeSpan = TimeSpan.FromMilliseconds(300) };

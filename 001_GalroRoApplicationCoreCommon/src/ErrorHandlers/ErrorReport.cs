@@ -92,8 +92,13 @@ namespace GalroRo.ApplicationCore.Common.ErrorHandlers
 			{
 				// Under Mono the name of a process that has exited cannot be read either: it is
 				// then left out instead of failing the whole report.
-				try { Report_WriteLine(procRun.ProcessName, "-", false); }
-				catch(InvalidOperationException) { }
+				try
+				{
+					Report_WriteLine(procRun.ProcessName, "-", false);
+				}
+				catch(InvalidOperationException)
+				{
+				}
 			}
 			
 			Table_Close();

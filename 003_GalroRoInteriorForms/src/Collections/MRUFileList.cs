@@ -7,7 +7,6 @@ namespace GalroRo.Interior.Forms.Collections
     /// </summary>
     public class MRUFileList
     {
-        private const int c_intMaxEntries = 15;
         private List<string> m_lstEntries = new List<string>();
 
         public int Count { get { return m_lstEntries.Count; } }
@@ -17,13 +16,12 @@ namespace GalroRo.Interior.Forms.Collections
         public void Clear() { m_lstEntries.Clear(); }
 
         /// <summary>
-        /// Puts the file at the front; the oldest entries drop off past 15.
+        /// Puts the file at the front.
         /// </summary>
         public void AddEntry(string strFile)
         {
             m_lstEntries.Remove(strFile);
             m_lstEntries.Insert(0, strFile);
-            if (m_lstEntries.Count > c_intMaxEntries) m_lstEntries.RemoveRange(c_intMaxEntries, m_lstEntries.Count - c_intMaxEntries);
         }
     }
 }

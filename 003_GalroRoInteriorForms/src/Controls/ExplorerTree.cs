@@ -436,7 +436,7 @@ namespace GalroRo.Interior.Forms.Controls
 			if (dlgFolder.ShowDialog() == DialogResult.OK)
 			{
 				strPath = dlgFolder.SelectedPath;
-				// The name shown is the text after the last backslash of the chosen path.
+				// The name shown is the text after the last directory separator of the chosen path.
 				strRoot = strPath.Substring(strPath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 				Nodes_AddUserFolder(strRoot, strPath);
 			}

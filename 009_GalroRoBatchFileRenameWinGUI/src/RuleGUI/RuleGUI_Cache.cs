@@ -33,7 +33,7 @@ namespace GalroRo.BatchFileRename.WinGUI.RuleGUI
     private Dictionary<Type, RuleGUI_Base> _dicEditors = new Dictionary<Type, RuleGUI_Base>();
 
     /// <summary>
-    /// Gets the editor for the rule's type; a type without an editor gets a RuleGUI_Empty
+    /// Gets the editor for the rule's type; a type without an editor gets null
     /// </summary>
     /// <param name="rbRule">Rule to edit</param>
     /// <returns>The type's editor, not yet connected</returns>
@@ -46,7 +46,7 @@ namespace GalroRo.BatchFileRename.WinGUI.RuleGUI
       {
         Func<RuleGUI_Base> fnCreate = null;
 
-        rgui_editor = s_dicCreate.TryGetValue(tRule, out fnCreate) ? fnCreate() : new RuleGUI_Empty();
+        rgui_editor = s_dicCreate.TryGetValue(tRule, out fnCreate) ? fnCreate() : null;
         _dicEditors.Add(tRule, rgui_editor);
       }
 

@@ -4,7 +4,7 @@ using GalroRo.BatchFileRename.Engine.Rules;
 namespace GalroRo.BatchFileRename.WinGUI.RuleGUI
 {
   /// <summary>
-  /// Placeholder editor, shown when no rule is selected or a rule has no settings editor
+  /// Placeholder editor, shown when no rule is selected
   /// </summary>
   public class RuleGUI_Empty : RuleGUI_Base
   {
@@ -20,7 +20,7 @@ namespace GalroRo.BatchFileRename.WinGUI.RuleGUI
 
     protected override void Rule_Show(Rule_Base rbRule)
     {
-      _lblPrompt.Text = (rbRule == null) ? "Select a rule to edit its settings" : rbRule.Name;
+      _lblPrompt.Text = "Select a rule to edit its settings";
     }
   }
 }
