@@ -91,9 +91,10 @@ namespace GalroRo.ApplicationCore.Forms
             if (osetOnline.GetValue<bool>("VersionCheckEnabled",true))
             {
                 TimeSpan spanGap;
-                // A missing last-check date defaults to now, so a fresh install does not check
-                // until the gap has passed.
+                // A missing last-check date is recorded as now, so a fresh install does not check
+                // until the gap has passed since its first run.
                 DateTime dtmLastCheck = osetOnline.GetValue<DateTime>("LastVersionCheck", DateTime.Now);
+                osetOnline["LastVersionCheck"] = dtmLastCheck;
                 int intDays = osetOnline.GetValue<int>("VersionCheckGap", 1);
 
                 // A date in the future is pulled back to now so a wrong clock cannot suppress

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using GalroRo.ApplicationCore.Common.ErrorHandlers;
 using GalroRo.ApplicationCore.Forms;
 using GalroRo.ApplicationCore.Forms.ErrorHandlers;
 
@@ -26,7 +27,8 @@ namespace GalroRo.BatchFileRename.WinGUI
         }
 
         /// <summary>
-        /// Both paths are the user's own: the program writes its settings as it runs.
+        /// Both paths are the user's own: the program writes its settings as it runs. The rule set
+        /// folder is made with them, before the main window upgrades and lists its rule sets.
         /// </summary>
         protected override void InitialisePaths()
         {
@@ -34,6 +36,7 @@ namespace GalroRo.BatchFileRename.WinGUI
 
             AppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + strProduct;
             UserDataPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + strProduct;
+            Directory.CreateDirectory(RuleSetPath);
         }
 
         /// <summary>
@@ -42,6 +45,7 @@ namespace GalroRo.BatchFileRename.WinGUI
         /// </summary>
         protected override void ApplicationInitialise()
         {
+            ErrorHandlers.Add(new EnvironmentCapture());
             ErrorHandlers.Add(new ScreenCapture());
             ErrorHandlers.Add(new ErrorDialog());
 

@@ -154,6 +154,8 @@ namespace GalroRo.BatchFileRename.WinGUI
 		protected override void RemoveItem(int index)
 		{
 			FileListView flvCurrent = this[index];
+			// A removed file leaves the count of marked files to rename, as unmarking it would.
+			if (flvCurrent.Marked && flvCurrent.NewNameState == RenameFile.Status.Changed) m_intMarkedChangeCount--;
 			flvCurrent._Owner = null;
 			flvCurrent.CurrentFile.Tag = null;
 			base.RemoveItem(index);

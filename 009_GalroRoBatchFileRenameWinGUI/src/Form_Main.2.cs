@@ -261,9 +261,9 @@ namespace GalroRo.BatchFileRename.WinGUI
 		private void tsbFileMarkManual_Click(object sender, EventArgs e)
 		{
 			m_fmmMode = FileMarkMode.Manual;
-			// The mark column is editable only in Manual mode. The other modes set marks
-			// themselves and make it read-only.
-			dgvFiles.Columns[0].ReadOnly = false;
+			// In Manual mode dgvFiles_CellClick toggles the marks. The column stays read-only, as in
+			// the other modes, so the grid's own check box (Mono's) cannot toggle a mark back.
+			dgvFiles.Columns[0].ReadOnly = true;
 			GUI_Update();
 		}
 
@@ -344,6 +344,7 @@ namespace GalroRo.BatchFileRename.WinGUI
 				rjcJobs.RenamedFile -= new RenameJobCollection.RenameFileEventHandler(FileSet_RenamedFileEvent);
 				rjcJobs.RenameEnd -= new EventHandler(FileSet_AfterRename);
 			} // Form_Progress
+			GUI_UpdateMarkChanged();
 
 			// Brings the main window back to the front after the modal dialog closes.
 			Activate();
@@ -760,6 +761,8 @@ namespace GalroRo.BatchFileRename.WinGUI
 			FileListView flvFile = rfSource.Tag as FileListView;
 			if (flvFile != null)
 			{  // Redraw the renamed row
+				// A renamed file (a marked one: only those are renamed) no longer counts as to rename.
+				if (rfSource.NewNameState == RenameFile.Status.Renamed) m_blstFiles._DecMarkedChangeCount();
 				dgvFiles.InvalidateRow(m_blstFiles.IndexOf(flvFile));
 			}  // Redraw the renamed row
 		} // FileSet_RenamedFileEvent

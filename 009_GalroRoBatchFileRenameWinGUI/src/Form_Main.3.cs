@@ -328,6 +328,7 @@ namespace GalroRo.BatchFileRename.WinGUI
 
       ShellFileOperation.SendToRecycleBin(lststrAction);
       m_blstFiles.Files.RefreshBlock(lstFileList);
+      GUI_UpdateMarkChanged();
     }
 
     /// <summary>

@@ -65,15 +65,20 @@ namespace BatchFileRename.Tests.ApplicationCore
 		}
 
 		[Fact]
-		public void OnlineVersionCheck_NewerVersionNotifiedAndDateRecorded()
+		public void OnlineVersionCheck_FirstRunRecordsTheDate_RunAfterTheGapNotifiesNewerVersion()
 		{
 			using (OnlineSite osSite = new OnlineSite("999.1.2.3"))
 			using (Form frmMain = new Form())
 			{
 				PointAt(osSite);
-				m_ecContext.AppSettings[@"Application\Online\LastVersionCheck"] = DateTime.Now.AddDays(-3);
 				m_ecContext.Forms.Add(frmMain);
 
+				// fresh settings: the gap counts from this run, which asks nothing
+				m_ecContext.AppSettings[@"Application\Online\LastVersionCheck"] = null;
+				m_ecContext.NewVersionRunCheck();
+				Assert.Equal(DateTime.Today, m_ecContext.AppSettings.GetValue(@"Application\Online\LastVersionCheck", DateTime.MinValue).Date);
+
+				m_ecContext.AppSettings[@"Application\Online\LastVersionCheck"] = DateTime.Now.AddDays(-3);
 				m_ecContext.NewVersionRunCheck();
 				// The maintenance task hands the text to the form's thread: pump it
 				for (int intWait = 0; intWait < 200 && m_ecContext.NewVersion == null; intWait++)

@@ -131,6 +131,17 @@ namespace BatchFileRename.Tests.GUI
 				dgvrFile.Selected = astrNames.Contains(dgvrFile.Cells["dgvcOldFileName"].Value);
 		}
 
+		/// <summary>A mouse click on the file's cell in the column.</summary>
+		private void ClickCell(string strFile, string strColumn)
+		{
+			DataGridViewRow dgvrFile = Grid.Rows.Cast<DataGridViewRow>().Single(dgvr => (string)dgvr.Cells["dgvcOldFileName"].Value == strFile);
+			System.Drawing.Rectangle rctCell = Grid.GetCellDisplayRectangle(Grid.Columns[strColumn].Index, dgvrFile.Index, false);
+			MouseEventArgs meaClick = new MouseEventArgs(MouseButtons.Left, 1, rctCell.X + rctCell.Width / 2, rctCell.Y + rctCell.Height / 2, 0);
+			foreach (string strOnEvent in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+				Raise(Grid, strOnEvent, meaClick);
+			Application.DoEvents();
+		}
+
 		private ListView Rules { get { return Get<ListView>("lvRules"); } }
 
 		private string[] RuleNames()
@@ -244,6 +255,43 @@ namespace BatchFileRename.Tests.GUI
 		}
 
 		[Fact]
+		public void DigitInANumberBox_LeavesTheSubDirectoriesAlone()
+		{
+			Run(() =>
+			{
+				Open(m_strDir);
+				Shows(new[] { "a.txt", "bb.jpg" });
+				Click("tsmiRuleAddNumbers");
+				NumericUpDown nudStart = Get<SplitContainer>("scRules").Panel2.Controls[0].Controls.OfType<TableLayoutPanel>().Single().Controls.OfType<NumericUpDown>().First();
+
+				nudStart.Focus();
+				Until(() => nudStart.ContainsFocus);
+				Raise(m_frmMain, "OnKeyDown", new KeyEventArgs(Keys.D3));
+
+				Assert.False(Get<CheckBox>("cbIncludeSubDirs").Checked);
+				Assert.Equal(1, Get<NumericUpDown>("nudSubDirDeapth").Value);
+			});
+		}
+
+		[Fact]
+		public void TypedFilter_PreviewsTheNewNames()
+		{
+			Run(() =>
+			{
+				Open(m_strDir);
+				Click("tsmiRuleChangeCase");
+				Shows(new[] { "a.txt", "bb.jpg" }, new[] { "A.txt", "Bb.jpg" });
+				ComboBox cbFilter = Get<ComboBox>("cbFileFilter");
+
+				cbFilter.Text = "*.txt";
+				Raise(cbFilter, "OnTextUpdate", EventArgs.Empty);
+
+				Shows(new[] { "a.txt" }, new[] { "A.txt" });
+				Assert.Equal(new[] { "True" }, Column("dgvhMarkRename"));
+			});
+		}
+
+		[Fact]
 		public void AddRuleMenu_ChangesTheNewNames()
 		{
 			Run(() =>
@@ -334,6 +382,51 @@ namespace BatchFileRename.Tests.GUI
 				Click("tsbFileMarkChanged");
 				Assert.Equal(new[] { "False", "True", "True" }, fnMarks());
 				Assert.Equal("2", Get<ToolStripStatusLabel>("tsslRenamedCount").Text);
+			});
+		}
+
+		[Fact]
+		public void ManualTick_ThenRename_RenamesTheTickedFilesOnly()
+		{
+			Run(() =>
+			{
+				Open(m_strDir);
+				Click("tsmiRuleChangeCase");
+				Shows(new[] { "a.txt", "bb.jpg" }, new[] { "A.txt", "Bb.jpg" });
+				Click("tsbFileMarkManual");
+				Click("tsmiFileUnmarkAll");
+
+				ClickCell("a.txt", "dgvhMarkRename");
+				ClickCell("bb.jpg", "dgvcOldFileName");
+				Raise(m_frmMain, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.E));
+
+				Assert.True(File.Exists(Path.Combine(m_strDir, "A.txt")));
+				Assert.True(File.Exists(Path.Combine(m_strDir, "bb.jpg")));
+			});
+		}
+
+		[Fact]
+		public void Counts_FollowADeleteAndARename()
+		{
+			Run(() =>
+			{
+				string strOld = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+				Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(m_strDir, "xdg"));
+				Open(m_strDir);
+				Click("tsmiRuleChangeCase");
+				Shows(new[] { "a.txt", "bb.jpg" }, new[] { "A.txt", "Bb.jpg" });
+				Func<string> fnCounts = () => string.Join(" ", new[] { "tsslFileCount", "tsslNewNameCount", "tsslRenamedCount" }.Select(str => Get<ToolStripStatusLabel>(str).Text));
+
+				Select("bb.jpg");
+				Click("tsbFileActionDelete");
+				Shows(new[] { "a.txt" }, new[] { "A.txt" });
+				Environment.SetEnvironmentVariable("XDG_DATA_HOME", strOld);
+				Assert.Equal("1 1 1", fnCounts());
+
+				Raise(m_frmMain, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.E));
+				Assert.True(File.Exists(Path.Combine(m_strDir, "A.txt")));
+				Assert.Equal("1 0 0", fnCounts());
+				Assert.False(Get<Button>("btnRename").Enabled);
 			});
 		}
 

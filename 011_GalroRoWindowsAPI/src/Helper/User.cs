@@ -20,15 +20,17 @@ namespace GalroRo.Windows.API.Helper
             return null;
         }
 
+        /// <summary>
+        /// Follows the controls that contain the focus down to the innermost focused one, so a
+        /// number box gives its edit box.
+        /// </summary>
         private static Control FindFocus(Control ctrlParent)
         {
-            if (ctrlParent.Focused) return ctrlParent;
             foreach (Control ctrlChild in ctrlParent.Controls)
             {
-                Control ctrlFocus = FindFocus(ctrlChild);
-                if (ctrlFocus != null) return ctrlFocus;
+                if (ctrlChild.ContainsFocus) return FindFocus(ctrlChild);
             }
-            return null;
+            return ctrlParent.Focused ? ctrlParent : null;
         }
     }
 }

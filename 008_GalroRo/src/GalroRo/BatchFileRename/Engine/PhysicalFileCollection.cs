@@ -168,7 +168,8 @@ namespace GalroRo.BatchFileRename.Engine {
 		#region Event Interactors
 		internal void _DoLocalRefresh() {
 			lock(m_objLock) {
-				// Rebuilds every rename entry from the current list without touching the disk.
+				// Rebuilds every rename entry from the current list without touching the disk, then
+				// applies the rules to it.
 				m_rsParent.RenameFiles.FileList_ProcessStart();
 				for(Int32 intCnt = 0; intCnt < m_lstFiles.Count; intCnt++) {
 					PhysicalFile pfCurrent		= m_lstFiles[intCnt];
@@ -176,6 +177,7 @@ namespace GalroRo.BatchFileRename.Engine {
 					m_rsParent.RenameFiles.FileList_ProcessFile(pfCurrent);
 				}
 				m_rsParent.RenameFiles.FileList_ProcessStop();
+				m_rsParent.RenameFiles.FileList_Updated();
 			}
 		}
 		

@@ -175,6 +175,7 @@ namespace GalroRo.BatchFileRename.Engine
 			else
 			{
 				NewNameState = Status.Renamed;
+				m_rfcOwner.FileRenamed();
 			}
 		}
 		internal void _UpdateNewNameState()

@@ -312,6 +312,14 @@ namespace GalroRo.BatchFileRename.Engine
 
        
         /// <summary>
+        /// Notification of a file renamed by a rename job: its name no longer changes
+        /// </summary>
+        internal void FileRenamed()
+        {
+            this.m_intChangeCount--;
+        }
+
+        /// <summary>
         /// Update the physical file and refresh the rename file
         /// </summary>
         /// <param name="pfUpdate">Physical file that was updated</param>
@@ -347,6 +355,12 @@ namespace GalroRo.BatchFileRename.Engine
                 {
                     this.m_rfeaRefreshFile.SetState(rfUpdate, FileUpdateType.PhysicalDelete);
                     this.m_evntRefreshFile(this, this.m_rfeaRefreshFile);
+                }
+
+                // A removed file whose name was to change leaves the change count.
+                if (rfUpdate.NewNameState == RenameFile.Status.Changed || rfUpdate.NewNameState == RenameFile.Status.Changed_Conflict)
+                {
+                    this.m_intChangeCount--;
                 }
 
                 // Removing an entry leaves the later entries' stored indexes unchanged, so they no
