@@ -117,10 +117,12 @@ namespace GalroRo.Interior.Text
 						else
 						{
 							// On a mismatch the pattern restarts just after the last '*', set to
-							// matchBegin - 1 to undo the increment below. Source still moves on,
-							// so the '*' takes one more character. With no '*' yet, matchBegin is
-							// 0 and the first pattern character is compared again.
+							// matchBegin - 1 to undo the increment below. Source backs up to one
+							// past where this try began, so the '*' takes one more character. With
+							// no '*' yet, matchBegin is 0 and the first pattern character is
+							// compared again.
 							wildcard = matchBegin - 1;
+							source -= matchCount;
 							matchCount = 0;
 						}
 						break;

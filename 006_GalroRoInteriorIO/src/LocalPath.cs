@@ -59,10 +59,11 @@ namespace GalroRo.Interior.IO
                     {
                         // Finds the first component that does not exist. For example, if C:\a
                         // exists but C:\a\b\c does not, strAddDir ends as C:\a\b, and that subtree
-                        // is removed after the test.
+                        // is removed after the test. Each part is tested with a separator after it,
+                        // so the empty first part of /a/b names the root.
                         strAddDir = strDirs[intIndex++];
 
-                        while (Directory.Exists(strAddDir))
+                        while (Directory.Exists(strAddDir + Path.DirectorySeparatorChar))
                         {
                             strAddDir += Path.DirectorySeparatorChar + strDirs[intIndex++];
                         }

@@ -1,11 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using Xunit;
+using GalroRo.Interior.IO;
 using GalroRo.Interior.IO.FileSystem;
+using GalroRo.Interior.IO.FileTags.EXIF;
 using GalroRo.Interior.IO.FileTransform;
+using FS = GalroRo.Interior.IO.FileSystem;
 
 namespace BatchFileRename.Tests.IO
 {
@@ -66,6 +71,46 @@ namespace BatchFileRename.Tests.IO
             Assert.Equal(Path.Combine(strOut, "sub", "c.txt"), fm.MakeFullDestinationPath("/sub/c.txt"));
             Assert.Equal(string.Empty, new FileMapping(Path.Combine(_strDir, "nodir")).SourcePath);
             Assert.Throws<InvalidOperationException>(() => fm.ReadOnly().DestinationPath = strOut);
+        }
+
+        [Fact]
+        public void IOSlipsGiveExpectedResults()
+        {
+            FS.Directory dir = new FS.Directory();
+            dir.Files.Add(new FS.File { Name = "x" });
+            dir.CreateSubSirectory("x");
+            Assert.Empty(dir.GetFiles());
+            dir.Files.Add(new FS.File { Name = "x" });
+            Assert.Empty(dir.GetDirectories());
+
+            Func<string[], FS.Directory> fnTree = astrNames =>
+            {
+                FS.Directory dirTree = new FS.Directory();
+                foreach (string strName in astrNames) dirTree.Files.Add(new FS.File { Name = strName });
+                return dirTree;
+            };
+            FS.Directory dirOut = new FS.Directory();
+            Comparer cmp = new Comparer { RelationShip = Comparer.Difference.Different };
+            Assert.Equal(3, cmp.Compare(dirOut, fnTree(new[] { "a", "b" }), fnTree(new[] { "a", "c", "d" })));
+            Assert.Equal(new[] { "b", "c", "d" }, dirOut.GetFiles().Select(f => f.Name));
+
+            MemoryStream msPng = new MemoryStream();
+            using (Bitmap bmpPng = new Bitmap(1, 1)) bmpPng.Save(msPng, ImageFormat.Png);
+            using (Bitmap bmp = new Bitmap(msPng))
+            {
+                PropertyItem pi = (PropertyItem)FormatterServices.GetUninitializedObject(typeof(PropertyItem));
+                pi.Id = (int)EXIFTagID.LightSource; pi.Type = 3; pi.Len = 2; pi.Value = new byte[] { 4, 0 };
+                bmp.SetPropertyItem(pi);
+                Assert.Equal("Flash", new EXIFPropertyCollection(bmp).LightSource);
+            }
+
+            string strOut = Path.Combine(_strDir, "out");
+            FileMapping fm = new FileMapping(_strDir + "/", strOut + "/");
+            Assert.Equal(Path.Combine(strOut, "sub", "c.txt"), fm.SourceToDestinationPath(Path.Combine(_strDir, "sub", "c.txt")));
+            Assert.Equal(Path.Combine(_strDir, "sub", "c.txt"), fm.DestinationToSourcePath(Path.Combine(strOut, "sub", "c.txt")));
+
+            Assert.True(LocalPath.CouldExist(Path.Combine(_strDir, "new", "deeper")));
+            Assert.False(System.IO.Directory.Exists(Path.Combine(_strDir, "new")));
         }
     }
 }

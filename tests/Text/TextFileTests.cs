@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using GalroRo.Interior.Text;
+using GalroRo.Interior.Text.Common;
 using GalroRo.Interior.Text.TextFile;
 using Xunit;
 
@@ -41,6 +43,37 @@ namespace BatchFileRename.Tests.Text
                 Assert.True(WaitFor(() => lstChanges.Exists(c => c.Change == TextSourceChange.Action.Added && c.LastLine == 3)));
                 Assert.Equal("third", tfm[2]);
                 Assert.Equal("first", tfm[0]);
+            }
+            File.Delete(strFile);
+        }
+
+        [Fact]
+        public void TextSlipsGiveExpectedResults()
+        {
+            Assert.Equal("File Name", Format.AddSpaces("File_Name"));
+            Assert.Equal("My Value Name", Format.AddSpaces("MyValue_Name"));
+            Assert.True("aab".IsWildcardMatch("*ab", false));
+            Assert.True("mississippi".IsWildcardMatch("*sip*", false));
+
+            string strFile = Path.GetTempFileName();
+            File.WriteAllText(strFile, "a,1\nb,2\n");
+            using (GalroRo.Interior.Text.Parser.TextDataReader tdr = new GalroRo.Interior.Text.Parser.TextDataReader(strFile, false))
+            {
+                Assert.True(tdr.Read());
+                Assert.Equal(new[] { "a", "1" }, tdr.Values);
+            }
+            File.WriteAllText(strFile, "name,size\ny,2");
+            using (TextDataReader tdr = new TextDataReader(strFile, true))
+            {
+                Assert.True(tdr.Read());
+                Assert.Equal("2", tdr["size"]);
+            }
+            File.WriteAllText(strFile, "alpha\nbeta\n");
+            using (TextFileMonitor tfm = new TextFileMonitor())
+            {
+                Assert.True(tfm.Start(strFile));
+                Assert.True(WaitFor(() => tfm.Count == 2));
+                Assert.Equal("beta", tfm[1]);
             }
             File.Delete(strFile);
         }

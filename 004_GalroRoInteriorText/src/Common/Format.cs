@@ -58,6 +58,7 @@ namespace GalroRo.Interior.Text.Common {
 				c = strInput[i];
 				if (c == '_') {
 					sbRes.Append(' '); // to 'bury' successive concurrance logic
+					bNextBreak = true;
 				} else {
 					// A space goes in only where an upper case letter follows a lower case one, so
 					// "MyValue" gives "My Value" and "HTML" stays as it is.

@@ -51,8 +51,8 @@ namespace GalroRo.Interior.Text.Parser
 		}
 
 		/// <summary>
-		/// On the first call EnsureColumns consumes the first non-blank line to build the columns,
-		/// whether or not it holds names. The row returned here is the non-blank line after it.
+		/// On the first call EnsureColumns consumes the first non-blank line to build the columns.
+		/// When that line holds no names it is the first row returned here.
 		/// </summary>
 		public bool Read()
 		{
@@ -62,7 +62,7 @@ namespace GalroRo.Interior.Text.Parser
 			EnsureColumns();
 
 			// Read next valid line
-			if( ReadNextValidLine() )
+			if( (!_bFirstLineColumns && _nLineNumber == 0 && _ccColumns != null) || ReadNextValidLine() )
 			{
 				// Counts rows returned by Read, not physical lines. Skipped blank lines and the
 				// column line are not counted.

@@ -906,13 +906,14 @@ namespace GalroRo.Interior.Text.TextFile
 			string strReturn = null;
 			bEOL = false;
 			strReturn = ReadToChars(acOpen);
-			// Null means the stream ended before any delimiter. The file must end with a line
-			// break for its last field to be read.
+			// Null means the stream ended with no text left. A last field with no line break
+			// after it ends at the end of the stream.
 			if( strReturn != null )
 			{
 				// After a successful scan the position is on the delimiter, so CurrentChar returns
-				// a real byte. A NUL cFieldOpen, which is never in acOpen, cannot match here.
-				if( CurrentChar() == cFieldOpen )
+				// a real byte. At the end of the stream it returns NUL, which must not match a NUL
+				// cFieldOpen.
+				if( IsEOS() == false && CurrentChar() == cFieldOpen )
 				{
 					ShiftToOffset(1);
 					strReturn = ReadToChars(acClose);
@@ -972,8 +973,8 @@ namespace GalroRo.Interior.Text.TextFile
 
 		/// <summary>
 		/// Returns the text from the current position up to, but not including, the first token,
-		/// joining pieces across buffer refills. The position is left on the token. Returns null
-		/// when the stream ends first.
+		/// joining pieces across buffer refills. The position is left on the token. When the
+		/// stream ends first, returns the text up to its end, or null if there was none.
 		/// </summary>
 		private string ReadToChars( char[] acTokens )
 		{
@@ -1007,7 +1008,7 @@ namespace GalroRo.Interior.Text.TextFile
 					nBufferPos = nBufferFilled;
 				}
 			}
-			return strReturn;
+			return strReturn != null ? strReturn : strOverflow;
 		}
 
 		private char CurrentChar()

@@ -767,18 +767,17 @@ namespace GalroRo.Interior.Text.TextFile
                 CheckBuffer();
                 while (nLines < nMaxLines && m_nBufferPos < m_nBufferSize)
                 {
-                    // Lines are split at '\r' only, and two characters are assumed to follow, CR
-                    // and LF. A bare LF is not treated as a line end.
-                    m_nBufferPos = Array.IndexOf<char>(m_acBuffer, '\r', m_nBufferPos, m_nBufferSize - m_nBufferPos);
+                    // Lines are split at '\r' or '\n'. The LF of a CR LF pair ends an empty line,
+                    // which AppendLine skips.
+                    m_nBufferPos = Array.FindIndex<char>(m_acBuffer, m_nBufferPos, m_nBufferSize - m_nBufferPos, c => c == '\r' || c == '\n');
                     if (m_nBufferPos != -1)
                     {
                         // Appended a new line
                         if (AppendLine(m_lnLineStart, m_lnBufferOffset + m_nBufferPos))
                             nLines++;
                         // Start the next line
-                        m_lnLineStart = m_lnBufferOffset + m_nBufferPos + 2;
-                        // Searching resumes one character after the CR, so the LF is scanned but
-                        // never matches.
+                        m_lnLineStart = m_lnBufferOffset + m_nBufferPos + 1;
+                        // Searching resumes one character after the line end.
                         m_nBufferPos++;
                     }
                     else
@@ -786,7 +785,7 @@ namespace GalroRo.Interior.Text.TextFile
                         // No line end left in the buffer, read the next one
                         m_nBufferPos = m_nBufferSize;
                         // At end of file the read returns 0, the buffer size becomes 0 and the
-                        // loop ends. A tail with no CR is held back until more data arrives.
+                        // loop ends. A tail with no line end is held back until more data arrives.
                         CheckBuffer();
                     }
                 }

@@ -161,131 +161,48 @@ namespace GalroRo.Interior.IO.FileSystem
                 }
                 else
                 {
-                    // The start indexes record the last pair whose names matched. When the two
-                    // lists drift apart, the scan resynchronises from that pair.
+                    // Both lists are sorted by name without regard to case, so they are merged:
+                    // the name that sorts first, or any name left after the other list ends, has
+                    // no counterpart and is passed on one-sided while the other side waits.
                     int             nLeftIndex      = 0;
-                    int             nLeftStart      = 0;
                     int             nRightIndex     = 0;
-                    int             nRightStart     = 0;
-                    bool            bContinue;
+                    int             nOrder;
                     File            fileLeft;
                     File            fileRight;
-                    // The test files hold the names at the last matched positions. At first they
-                    // hold element 0 of each list, so an early mismatch is checked against the
-                    // heads.
-                    File            fileLeftTest    = dirLeft.Files[0];
-                    File            fileRightTest   = dirRight.Files[0];
 
-                    while ((nLeftIndex < nLeftCount) && 
+                    while ((nLeftIndex < nLeftCount) || 
                            (nRightIndex < nRightCount))
                     {
-                        fileLeft   = dirLeft.Files[nLeftIndex];
-                        fileRight  = dirRight.Files[nRightIndex];
-                        bContinue   = false;
+                        fileLeft   = nLeftIndex < nLeftCount ? dirLeft.Files[nLeftIndex] : null;
+                        fileRight  = nRightIndex < nRightCount ? dirRight.Files[nRightIndex] : null;
 
                         // The match is case-insensitive, so "A.txt" and "a.TXT" are treated as the
                         // same entry.
-                        if (String.Compare(fileLeft.Name, 
-                                           fileRight.Name, 
-                                           true) == 0)
-                        {
-                            // Matching file, update start range to this point
-                            nLeftStart          = nLeftIndex;
-                            nRightStart         = nRightIndex;
-                            fileLeftTest        = dirLeft.Files[nLeftStart];
-                            fileRightTest       = dirRight.Files[nRightStart];
+                        nOrder = fileLeft == null ? 1 : fileRight == null ? -1 : String.Compare(fileLeft.Name, fileRight.Name, true);
+                        if (nOrder < 0)
+                            fileRight = null;
+                        if (nOrder > 0)
+                            fileLeft = null;
 
-                            // Continue with this processing
-                            bContinue           = true;
+                        // Process matched files, or the one-sided entry
+                        if ((fileLeft ?? fileRight).IsDirectory())
+                        {
+                            Directory dirNew = (Directory)(fileLeft ?? fileRight).Clone();
+
+                            dirDest.Files.Add(dirNew);
+
+                            nComparedFiles += IterateDirectory(dirNew, fileLeft as Directory, fileRight as Directory);
                         }
                         else
                         {
-                            // If the current left name equals the last matched right name, the
-                            // left entries after the anchor up to here are left-only. Right is
-                            // then rewound to its anchor.
-                            if (String.Compare(fileLeft.Name, 
-                                               fileRightTest.Name, 
-                                               true) == 0)
-                            {
-                                // Right test File matched a Left file, output all unmatched Left Files
-                                for (int x = nLeftStart + 1; x <= nLeftIndex; x++)
-                                {
-                                    if (dirLeft.Files[x].IsDirectory())
-                                    {
-                                        Directory dirNew = (Directory)dirLeft.Files[x].Clone();
-
-                                        dirDest.Files.Add(dirNew);
-
-                                        nComparedFiles += IterateDirectory(dirNew, dirLeft.Files[x] as Directory, null);
-                                    }
-                                    else
-                                    {
-                                        nComparedFiles += ProcessFile(dirDest, dirLeft.Files[x], null);
-                                    }
-
-                                    // This increment adds one per left-only entry on top of what
-                                    // the calls above return. The right-only loop below has no
-                                    // matching increment.
-                                    nComparedFiles++;
-                                }
-
-                                // Update the indexes to the matched files
-                                nRightIndex     = nRightStart;
-                                fileRight       = dirRight.Files[nRightIndex];
-
-                                // Continue with this processing
-                                bContinue       = true;
-                            }
-                            else if (String.Compare(fileRight.Name, 
-                                                    fileLeftTest.Name, 
-                                                    true) == 0)
-                            {
-                                // Left test File matched a Right file, output all unmatched Right Files
-                                for (int x = nRightStart + 1; x <= nRightIndex; x++)
-                                {
-                                    if (dirRight.Files[x].IsDirectory())
-                                    {
-                                        Directory dirNew = (Directory)dirRight.Files[x].Clone();
-
-                                        dirDest.Files.Add(dirNew);
-
-                                        nComparedFiles += IterateDirectory(dirNew, null, dirRight.Files[x] as Directory);
-                                    }
-                                    else
-                                    {
-                                        nComparedFiles += ProcessFile(dirDest, null, dirRight.Files[x]);
-                                    }
-                                }
-
-                                // Update the indexes to the matched files
-                                nLeftIndex      = nLeftStart;
-                                fileLeft        = dirLeft.Files[nLeftIndex];
-
-                                // Continue with this processing
-                                bContinue       = true;
-                            }
+                            nComparedFiles += ProcessFile(dirDest, fileLeft, fileRight);
                         }
 
-                        if (bContinue)
-                        {
-                            // Process matched files
-                            if (fileLeft.IsDirectory())
-                            {
-                                Directory dirNew = (Directory)fileLeft.Clone();
-
-                                dirDest.Files.Add(dirNew);
-
-                                nComparedFiles += IterateDirectory(dirNew, fileLeft as Directory, fileRight as Directory);
-                            }
-                            else
-                            {
-                                nComparedFiles += ProcessFile(dirDest, fileLeft, fileRight);
-                            }
-                        }
-
-                        // Step to the next output node
-                        nLeftIndex++;
-                        nRightIndex++;
+                        // Step past the entries just processed
+                        if (fileLeft != null)
+                            nLeftIndex++;
+                        if (fileRight != null)
+                            nRightIndex++;
                     }
                 }
             }
@@ -296,12 +213,11 @@ namespace GalroRo.Interior.IO.FileSystem
         /// <summary>
         /// Clones into dirDest the side that the Difference and Source settings select. nCompare
         /// &gt; 0 is taken as left newer and &lt; 0 as right newer. A one-sided entry is emitted
-        /// for every mode except Same. This always returns 0, because nOutputCount is never
-        /// changed.
+        /// for every mode except Same. Returns the number of files added to dirDest.
         /// </summary>
         private int ProcessFile(Directory dirDest, File fileLeft, File fileRight)
         {
-            int     nOutputCount    = 0;
+            int     nCountBefore    = dirDest.Files.Count;
 
             // Test for one file or two file comparison
             if (fileLeft != null)
@@ -426,7 +342,7 @@ namespace GalroRo.Interior.IO.FileSystem
                 }
             }
 
-            return nOutputCount;
+            return dirDest.Files.Count - nCountBefore;
         }
 	}
 }

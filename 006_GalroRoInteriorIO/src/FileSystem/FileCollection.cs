@@ -256,9 +256,10 @@ namespace GalroRo.Interior.IO.FileSystem {
 				if (nPos >= 0) {
 					fileOld = afValues[nPos];
 					// When an entry of the other kind has the same name, it is dropped and
-					// replaced. Its counter is not decremented here.
+					// replaced, and its kind's counter is reduced.
 					if (fileOld.IsDirectory() != fileNew.IsDirectory()) {
 						ArrRemoveAt(nPos);
+						if (fileOld.IsDirectory()) nDirCount--; else nFileCount--;
 						fileOld = null;
 					}
 				}
@@ -297,6 +298,7 @@ namespace GalroRo.Interior.IO.FileSystem {
 				fileOld = afValues[nPos];
 				if (!fileOld.IsDirectory()) {
 					ArrRemoveAt(nPos);
+					nFileCount--;
 					fileOld = null;
 				}
 			}

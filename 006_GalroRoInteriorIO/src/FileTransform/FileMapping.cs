@@ -240,7 +240,7 @@ namespace GalroRo.Interior.IO.FileTransform
             strNewPath  = strDestRoot + MakeLocalSourcePath(strSourcePath);
 
             // Clean the path
-            strNewPath  = strNewPath.Replace('/', '\\');
+            strNewPath  = strNewPath.Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar);
 
             // Done
             return strNewPath;
@@ -259,7 +259,7 @@ namespace GalroRo.Interior.IO.FileTransform
             strNewPath  = strSourceRoot + MakeLocalDestinationPath(strDestPath);
 
             // Clean the path
-            strNewPath  = strNewPath.Replace('/', '\\');
+            strNewPath  = strNewPath.Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar);
 
             // Done
             return strNewPath;

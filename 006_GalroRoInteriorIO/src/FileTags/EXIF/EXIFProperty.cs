@@ -211,7 +211,7 @@ namespace GalroRo.Interior.IO.FileTags.EXIF
                             strRet = "Fluorescent"; break;
                         case 3:
                             strRet = "Tungsten"; break;
-                        case 10:
+                        case 4:
                             strRet = "Flash"; break;
                         case 17:
                             strRet = "Standard light A"; break;
