@@ -65,7 +65,7 @@ namespace BatchFileRename.Tests.Forms
             }
         }
 
-        private class KeyProbe : NumericTextBox
+        internal class KeyProbe : NumericTextBox
         {
             public string Type(string strKeys)
             {

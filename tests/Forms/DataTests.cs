@@ -4,9 +4,11 @@ using System.Data;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using GalroRo.Interior.Forms.Collections;
 using GalroRo.Interior.Forms.Data;
+using GalroRo.Interior.Forms.Dialogs;
 using GalroRo.Interior.Forms.Windows;
 using Xunit;
 
@@ -134,6 +136,54 @@ namespace BatchFileRename.Tests.Forms
                 Assert.InRange(intPages, 2, 10);
                 Assert.Equal(intPages, bp.PrintPages());
             }
+        }
+
+        [Fact]
+        public void FormsSlips_SearchPictureTypingAndPrintGiveTheRightResults()
+        {
+            // A pattern option set in code rebuilds the search; wildcards find inside the text.
+            const string strText = "the cat sat on a cot";
+            SearchReplace sr = new SearchReplace { FindWhat = "CAT" };
+            Assert.Single(sr.GetSearchRegex().Matches(strText));
+            sr.MatchCase = true;
+            Assert.Empty(sr.GetSearchRegex().Matches(strText));
+            sr.FindWhat = "c?t";
+            sr.SearchMeathod = SearchReplace.Meathod.WildCard;
+            Assert.Equal(new[] { "cat", "cot" }, sr.GetSearchRegex().Matches(strText).Cast<Match>().Select(m => m.Value));
+
+            // An in-memory picture is stored as a BMP of its own length; a cleared one as DBNull.
+            DataTable dt = new DataTable();
+            dt.Columns.Add("Picture", typeof(byte[]));
+            DataPicture dp = new DataPicture();
+            dp.DataBindings.Add("Image", dt, "Picture");
+            dt.Rows.Add(DBNull.Value);
+            using (Form frm = Ui.Show(dp))
+            {
+                dp.Image = new Bitmap(3, 2);
+                dp.DataBindings["Image"].WriteValue();
+                byte[] abStored = (byte[])dt.Rows[0]["Picture"];
+                Assert.Equal("BM", System.Text.Encoding.ASCII.GetString(abStored, 0, 2));
+                Assert.Equal(BitConverter.ToInt32(abStored, 2), abStored.Length);
+
+                dp.Image = DataPicture.EmptyBitmap;
+                dp.DataBindings["Image"].WriteValue();
+                Assert.Equal(DBNull.Value, dt.Rows[0]["Picture"]);
+            }
+
+            // The caret stays where the typing is when a second '.' moves the point.
+            using (ControlsTests.KeyProbe ntb = new ControlsTests.KeyProbe { AllowDecimal = true })
+                Assert.Equal("15.2", ntb.Type("1.5.2"));
+
+            // A table style that leaves out and reorders columns still prints.
+            DataGridTableStyle dgts = new DataGridTableStyle { MappingName = "People" };
+            dgts.GridColumnStyles.Add(new DataGridTextBoxColumn { MappingName = "Id" });
+            dgts.GridColumnStyles.Add(new DataGridTextBoxColumn { MappingName = "Name" });
+            DataGrid dg = new DataGrid();
+            dg.TableStyles.Add(dgts);
+            dg.DataSource = People(3);
+            using (Form frm = Ui.Show(dg))
+            using (BitmapPrint bp = new BitmapPrint(dg))
+                Assert.Equal(1, bp.PrintPages());
         }
 
         [Fact]

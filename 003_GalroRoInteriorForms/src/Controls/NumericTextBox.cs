@@ -62,7 +62,9 @@ namespace GalroRo.Interior.Forms.Controls
                 {
                     // Existing dots are removed before the typed one is accepted, so at most one
                     // decimal point remains.
+                    int nCaret = Text.Substring(0, SelectionStart).Replace(".", string.Empty).Length;
                     Text = Text.Replace(".", string.Empty);
+                    SelectionStart = nCaret;
                     bIsValidChar = true;
                 }
                 //Check negative numbers allowed and valid

@@ -244,10 +244,9 @@ namespace GalroRo.Interior.Forms.Data
 				{
 					rcDrawer.Width = m_anColWidths[dcColumn.Ordinal];
 					ev.Graphics.DrawRectangle(Pens.DarkGray, rcDrawer.X, rcDrawer.Y, rcDrawer.Width, rcDrawer.Height);
-					// Cell text is read through the grid indexer while the row count and the
-					// widths come from the table. The table's column ordinal is used as the grid
-					// column index, so the grid columns must be in table order.
-					ev.Graphics.DrawString(m_dgSource[m_nCurRow, dcColumn.Ordinal].ToString(), m_fontRow, Brushes.Black, rcDrawer);
+					// Cell text is read from the table's default view, which holds the rows in the
+					// grid's order, so a table style may leave out or reorder columns.
+					ev.Graphics.DrawString(m_dtTable.DefaultView[m_nCurRow][dcColumn.Ordinal].ToString(), m_fontRow, Brushes.Black, rcDrawer);
 					rcDrawer.X += m_anColWidths[dcColumn.Ordinal];
 				}
 				// The loop stops before any row whose bottom would reach rcBody.Bottom. m_nCurRow

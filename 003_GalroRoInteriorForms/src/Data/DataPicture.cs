@@ -402,7 +402,7 @@ namespace GalroRo.Interior.Forms.Data
 
 		private void binding_Parse(object sender, ConvertEventArgs ev)
 		{
-			if ((ev.Value is Bitmap) && (ev.DesiredType == typeof(byte[])))
+			if ((ev.Value is Bitmap) && (ev.Value != sEmptyBitmap) && (ev.DesiredType == typeof(byte[])))
 			{
 				Bitmap bmpSrc = (Bitmap) ev.Value;
 				MemoryStream mem = new MemoryStream();
@@ -410,12 +410,12 @@ namespace GalroRo.Interior.Forms.Data
 				// written as Bmp. Loaded pictures keep their file format.
 				ImageFormat imageFormat = bmpSrc.RawFormat;
 
-				if (imageFormat == ImageFormat.MemoryBmp)
+				if (imageFormat.Equals(ImageFormat.MemoryBmp))
 					imageFormat = ImageFormat.Bmp;
 
 				bmpSrc.Save(mem, imageFormat);
 				mem.Close();
-				ev.Value = mem.GetBuffer(); //this one returns all the bytes regardles of actual length
+				ev.Value = mem.ToArray();
 			}
 			else
 				if ((ev.Value == null) || (ev.Value == sEmptyBitmap))

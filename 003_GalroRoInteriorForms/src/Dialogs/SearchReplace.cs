@@ -131,8 +131,8 @@ namespace GalroRo.Interior.Forms.Dialogs
 		/// </summary>
 		private int	nFormVersion = -1;
 		/// <summary>
-		/// Cached pattern. Form_Read clears it, and the next GetSearchRegex call rebuilds it from
-		/// the current options.
+		/// Cached pattern. Form_Read and the pattern option setters clear it, and the next
+		/// GetSearchRegex call rebuilds it from the current options.
 		/// </summary>
 		private Regex reSearchExp = null;
 
@@ -237,7 +237,7 @@ namespace GalroRo.Interior.Forms.Dialogs
 		public string FindWhat
 		{
 			get {return strFindWhat;}
-			set {strFindWhat = value;}
+			set {strFindWhat = value; reSearchExp = null;}
 		}
 
 		public string FindWhatMRU
@@ -249,6 +249,7 @@ namespace GalroRo.Interior.Forms.Dialogs
 				// Setting the list also replaces the current find text with the list's top entry,
 				// overwriting any FindWhat set earlier.
 				strFindWhat = MRUList.GetTop(strFindWhatMRU);
+				reSearchExp = null;
 			}
 		}
 
@@ -315,25 +316,25 @@ namespace GalroRo.Interior.Forms.Dialogs
 		public bool WholeWordOnly
 		{
 			get {return bWholeWordOnly;}
-			set {bWholeWordOnly = value;}
+			set {bWholeWordOnly = value; reSearchExp = null;}
 		}
 
 		public bool MatchCase
 		{
 			get {return bMatchCase;}
-			set {bMatchCase = value;}
+			set {bMatchCase = value; reSearchExp = null;}
 		}
 
 		public Meathod SearchMeathod
 		{
 			get {return meathodSearch;}
-			set {meathodSearch = value;}
+			set {meathodSearch = value; reSearchExp = null;}
 		}
 
 		public Direction SearchDirection
 		{
 			get {return directionSearch;}
-			set {directionSearch = value;}
+			set {directionSearch = value; reSearchExp = null;}
 		}
 
 
@@ -363,7 +364,7 @@ namespace GalroRo.Interior.Forms.Dialogs
 						break;
 
 					case SearchReplace.Meathod.WildCard:
-						strExpression = Search.WildCardToRegexString(strFindWhat);
+						strExpression = GalroRo.Interior.Text.StringExtensions.WildCardToRegexString(strFindWhat);
 						break;
 
 					case SearchReplace.Meathod.RegEx:
