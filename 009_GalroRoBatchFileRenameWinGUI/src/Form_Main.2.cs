@@ -220,8 +220,7 @@ namespace GalroRo.BatchFileRename.WinGUI
 				Stack stkIndices = new Stack(lvRules.SelectedIndices);
 				// Rule updates are begun and the timer is started before the removals, not after
 				// them.
-				if (!timRules.Enabled) m_fsCurrentFiles.BeginRuleUpdates();
-				timRules.Enabled = true;
+				RuleUpdates_Batch();
 				while (stkIndices.Count > 0)
 				{
 					m_fsCurrentFiles.RuleSet.Rules.RemoveAt((int)stkIndices.Pop());

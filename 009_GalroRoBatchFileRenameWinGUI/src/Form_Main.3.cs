@@ -69,9 +69,8 @@ namespace GalroRo.BatchFileRename.WinGUI
     {
       Rule_Base rule_index = m_fsCurrentFiles.RuleSet.Rules[e.Item.Index];
       // Rule updates are held open and closed by timRules, so several checks in a row end in one
-      // batch update: only a change with the timer off opens the batch (holds nest).
-      if (!timRules.Enabled) m_fsCurrentFiles.BeginRuleUpdates();
-      timRules.Enabled = true;
+      // batch update.
+      RuleUpdates_Batch();
 
       // stop recursive cycle with rule sets
       rule_index.Enabled = e.Item.Checked;
@@ -172,8 +171,7 @@ namespace GalroRo.BatchFileRename.WinGUI
     {
       // Opens one batch before checking every item; each ItemChecked finds the timer running and
       // joins that batch, which the timer closes once.
-      if (!timRules.Enabled) m_fsCurrentFiles.BeginRuleUpdates();
-      timRules.Enabled = true;
+      RuleUpdates_Batch();
 
       foreach (ListViewItem lvi_Rule in lvRules.Items)
       {
@@ -183,8 +181,7 @@ namespace GalroRo.BatchFileRename.WinGUI
 
     private void tsmiRuleEnableNone_Click(object sender, EventArgs e)
     {
-      if (!timRules.Enabled) m_fsCurrentFiles.BeginRuleUpdates();
-      timRules.Enabled = true;
+      RuleUpdates_Batch();
 
       foreach (ListViewItem lvi_Rule in lvRules.Items)
       {
@@ -215,6 +212,16 @@ namespace GalroRo.BatchFileRename.WinGUI
     {
       timRules.Enabled = false;
       m_fsCurrentFiles.EndRuleUpdates();
+    }
+
+    /// <summary>
+    /// Opens a batch of rule updates that timRules_Tick closes. Holds nest, so only a change with
+    /// the timer off opens one; a change while it runs joins the open batch.
+    /// </summary>
+    private void RuleUpdates_Batch()
+    {
+      if (!timRules.Enabled) m_fsCurrentFiles.BeginRuleUpdates();
+      timRules.Enabled = true;
     }
 
     /// <summary>

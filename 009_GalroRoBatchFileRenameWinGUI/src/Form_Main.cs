@@ -616,8 +616,7 @@ namespace GalroRo.BatchFileRename.WinGUI
             // Rule updates are held while rules are reordered, and the timer is switched on here.
             // The rule-list handlers can check the moving flag to tell that a reorder is under
             // way.
-            if (!timRules.Enabled) m_fsCurrentFiles.BeginRuleUpdates();
-            timRules.Enabled = true;
+            RuleUpdates_Batch();
             m_bMovingRules = true;
 
             // Each pass either swaps a selected rule one place up and re-reads the same index, or
@@ -656,8 +655,7 @@ namespace GalroRo.BatchFileRename.WinGUI
             // the index plus one inside the list.
             int intPos = lvRules.Items.Count - 2;
 
-            if (!timRules.Enabled) m_fsCurrentFiles.BeginRuleUpdates();
-            timRules.Enabled = true;
+            RuleUpdates_Batch();
             m_bMovingRules = true;
 
             // This mirrors the move up loop from the other end. A selected rule is pushed one
