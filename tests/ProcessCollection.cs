@@ -56,19 +56,11 @@ namespace BatchFileRename.Tests
 		/// <summary>The GUI program's context (a forms program's, with maintenance), its paths under Root.</summary>
 		public class TestContext : GalroRo.BatchFileRename.WinGUI.ExecutionContext
 		{
-			/// <summary>The version NewVersionAvailable was last told of.</summary>
-			public string NewVersion;
-
 			public TestContext()
 			{
 				// The version is read from the entry exe, here the test host, whose product version
 				// ("18.7.0-release-...") is no System.Version: the tests run as product version 1.0.
 				typeof(ExecutionContextCommon).GetField("_strVerProductVersion", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(this, "1.0.0.0");
-			}
-
-			public override void NewVersionAvailable(string strVersion)
-			{
-				NewVersion = strVersion;
 			}
 
 			/// <summary>Starts the GUI as Main does with the folder on its command line (saved window

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Windows.Forms;
 using GalroRo.ApplicationCore.Common.ErrorHandlers;
 using GalroRo.ApplicationCore.Forms;
 using GalroRo.ApplicationCore.Forms.ErrorHandlers;
@@ -76,6 +77,15 @@ namespace GalroRo.BatchFileRename.WinGUI
             {
                 base.ApplicationStartInstance(args);
             }
+        }
+
+        /// <summary>
+        /// Tells the user, over the main window, of the newer version and of the product page.
+        /// </summary>
+        public override void NewVersionAvailable(string strVersion)
+        {
+            MessageBox.Show(Forms[0], $"Version {strVersion} is available from:\n\n{GetOnlineLocation().ProductURL}",
+                "New Version", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         /// <summary>

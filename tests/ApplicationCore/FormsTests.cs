@@ -55,7 +55,8 @@ namespace BatchFileRename.Tests.ApplicationCore
 					Form frmShown = Application.OpenForms.Cast<Form>().LastOrDefault(frm => frm.Modal && frm.Visible);
 					if (frmShown == null) return;
 					timPoll.Stop();
-					strShown = AllText(frmShown);
+					// Mono's message box paints its text, which no control holds
+					strShown = AllText(frmShown) + "\n" + frmShown.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(frmShown);
 					frmShown.Close();
 				};
 				timPoll.Start();
@@ -65,12 +66,13 @@ namespace BatchFileRename.Tests.ApplicationCore
 		}
 
 		[Fact]
-		public void OnlineVersionCheck_FirstRunRecordsTheDate_RunAfterTheGapNotifiesNewerVersion()
+		public void OnlineVersionCheck_FirstRunRecordsTheDate_RunAfterTheGapTellsOfTheNewerVersion()
 		{
 			using (OnlineSite osSite = new OnlineSite("999.1.2.3"))
 			using (Form frmMain = new Form())
 			{
 				PointAt(osSite);
+				frmMain.Show();
 				m_ecContext.Forms.Add(frmMain);
 
 				// fresh settings: the gap counts from this run, which asks nothing
@@ -79,16 +81,22 @@ namespace BatchFileRename.Tests.ApplicationCore
 				Assert.Equal(DateTime.Today, m_ecContext.AppSettings.GetValue(@"Application\Online\LastVersionCheck", DateTime.MinValue).Date);
 
 				m_ecContext.AppSettings[@"Application\Online\LastVersionCheck"] = DateTime.Now.AddDays(-3);
-				m_ecContext.NewVersionRunCheck();
-				// The maintenance task hands the text to the form's thread: pump it
-				for (int intWait = 0; intWait < 200 && m_ecContext.NewVersion == null; intWait++)
+				// The maintenance task hands the text to the form's thread, which records it and
+				// tells the user: pump it until the box has come and gone
+				string strShown = ShowModal(() =>
 				{
-					Application.DoEvents();
-					Thread.Sleep(50);
-				}
+					m_ecContext.NewVersionRunCheck();
+					for (int intWait = 0; intWait < 200 && m_ecContext.AppSettings.GetValue(@"Application\Online\OnlineVersion", "") != "999.1.2.3"; intWait++)
+					{
+						Application.DoEvents();
+						Thread.Sleep(50);
+					}
+					return DialogResult.None;
+				});
 				frmMain.Close();
 
-				Assert.Equal("999.1.2.3", m_ecContext.NewVersion);
+				Assert.Contains("Version 999.1.2.3 ", strShown);
+				Assert.Contains(osSite.Url + "/product", strShown);
 				Assert.Equal(new[] { "/download/bfr/Version.txt" }, osSite.VersionRequests);
 				Assert.Equal(DateTime.Today, m_ecContext.AppSettings.GetValue(@"Application\Online\LastVersionCheck", DateTime.MinValue).Date);
 				Assert.Equal(0, m_ecContext.Forms.Count);

@@ -446,6 +446,11 @@ namespace GalroRo.Interior.Text.TextFile
                         // ArgumentException arises if the requested path is not found, or something else is wrong
                         bChange = true;
                     }
+                    catch (InvalidOperationException)
+                    {
+                        // Mono's watcher wraps an abort that lands while it starts its wait; the
+                        // abort is still pending and ends the thread through the finally below
+                    }
                     catch (IOException eIO)
                     {
                         // IOException has a special subclass called FileLoadException that arises 
