@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using BatchFileRename.Stubs.Online;
 using GalroRo.ApplicationCore.Common.Product;
@@ -86,11 +85,7 @@ namespace BatchFileRename.Tests.ApplicationCore
 				string strShown = ShowModal(() =>
 				{
 					m_ecContext.NewVersionRunCheck();
-					for (int intWait = 0; intWait < 200 && m_ecContext.AppSettings.GetValue(@"Application\Online\OnlineVersion", "") != "999.1.2.3"; intWait++)
-					{
-						Application.DoEvents();
-						Thread.Sleep(50);
-					}
+					BatchFileRename.Tests.Forms.Ui.Pump(10000, () => m_ecContext.AppSettings.GetValue(@"Application\Online\OnlineVersion", "") == "999.1.2.3");
 					return DialogResult.None;
 				});
 				frmMain.Close();
