@@ -143,7 +143,7 @@ namespace GalroRo.ApplicationCore.Common.ErrorHandlers
 			Report_WriteLine("Source", expError.Source, false);
 			// The stack trace is passed raw because CompileStackTrace has already HTML-encoded
 			// each line inside its own list markup.
-			Report_WriteLine("Stack Trace", CompileStackTrace(expError.StackTrace), true);
+			Report_WriteLine("Stack Trace", expError.StackTrace == null ? null : CompileStackTrace(expError.StackTrace), true);
 		}
 
 		private string CompileStackTrace(string strStackTrace)
