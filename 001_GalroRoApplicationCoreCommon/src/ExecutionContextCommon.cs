@@ -462,12 +462,13 @@ namespace GalroRo.ApplicationCore.Common
 
 			// Loop through all the types that are defined in the executable
 			Assembly		asmMain		= Assembly.GetEntryAssembly();
-			// GetTypes is called on every pass of the loop. Only classes deriving from T match
-			// here; implementers of an interface T do not.
+			// GetTypes is called on every pass of the loop. Classes deriving from T match here, as
+			// do concrete classes implementing an interface T.
 			for( int iType = 0; iType < asmMain.GetTypes().Length; iType++ )
 				{
 				// Check if the type is derived from the base
-				if( asmMain.GetTypes()[iType].IsSubclassOf(typeof(T)) )
+				if( asmMain.GetTypes()[iType].IsSubclassOf(typeof(T)) ||
+					( typeof(T).IsInterface && asmMain.GetTypes()[iType].IsClass && !asmMain.GetTypes()[iType].IsAbstract && typeof(T).IsAssignableFrom(asmMain.GetTypes()[iType]) ) )
 					{
 					// Create an instance of the object and return it
 					System.Reflection.ConstructorInfo ciTaskHandler = asmMain.GetTypes()[iType].GetConstructor( new Type[0] );
