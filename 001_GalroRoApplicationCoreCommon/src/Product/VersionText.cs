@@ -22,7 +22,7 @@ namespace GalroRo.ApplicationCore.Common.Product
 			// GetEntryAssembly can return null when the process was not started from a managed
 			// executable, for example under ASP.NET hosting.
 			m_assEntry = Assembly.GetEntryAssembly();
-			if (m_assEntry.Location != null)
+			if (m_assEntry != null && m_assEntry.Location != null)
 			{
 				fviEntry = System.Diagnostics.FileVersionInfo.GetVersionInfo(m_assEntry.Location);
 				m_strName = fviEntry.ProductName;
@@ -74,6 +74,7 @@ namespace GalroRo.ApplicationCore.Common.Product
 		{
 			get
 			{
+				if (m_assEntry == null) return string.Empty;
 				// Get all Title attributes on this assembly
 				object[] attributes = m_assEntry.GetCustomAttributes(typeof(AssemblyTitleAttribute), false);
 				// If there is at least one Title attribute
@@ -94,6 +95,7 @@ namespace GalroRo.ApplicationCore.Common.Product
 		{
 			get
 			{
+				if (m_assEntry == null) return string.Empty;
 				// This is the assembly identity version, which can differ from the file's
 				// ProductVersion read above.
 				return m_assEntry.GetName().Version.ToString();
@@ -104,6 +106,7 @@ namespace GalroRo.ApplicationCore.Common.Product
 		{
 			get
 			{
+				if (m_assEntry == null) return string.Empty;
 				// Get all Description attributes on this assembly
 				object[] attributes = m_assEntry.GetCustomAttributes(typeof(AssemblyDescriptionAttribute), false);
 				// If there aren't any Description attributes, return an empty string
@@ -118,6 +121,7 @@ namespace GalroRo.ApplicationCore.Common.Product
 		{
 			get
 			{
+				if (m_assEntry == null) return string.Empty;
 				// Get all Product attributes on this assembly
 				object[] attributes = m_assEntry.GetCustomAttributes(typeof(AssemblyProductAttribute), false);
 				// If there aren't any Product attributes, return an empty string
@@ -132,6 +136,7 @@ namespace GalroRo.ApplicationCore.Common.Product
 		{
 			get
 			{
+				if (m_assEntry == null) return string.Empty;
 				// Get all Copyright attributes on this assembly
 				object[] attributes = m_assEntry.GetCustomAttributes(typeof(AssemblyCopyrightAttribute), false);
 				// If there aren't any Copyright attributes, return an empty string
@@ -146,6 +151,7 @@ namespace GalroRo.ApplicationCore.Common.Product
 		{
 			get
 			{
+				if (m_assEntry == null) return string.Empty;
 				// Get all Company attributes on this assembly
 				object[] attributes = m_assEntry.GetCustomAttributes(typeof(AssemblyCompanyAttribute), false);
 				// If there aren't any Company attributes, return an empty string
