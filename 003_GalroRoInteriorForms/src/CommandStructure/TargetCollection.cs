@@ -106,10 +106,10 @@ namespace GalroRo.Interior.Forms.CommandStructure
         {
             //Removes the child controls
             int intParentPos = IndexOf(cntrParent) - 1;
-            // Entries before the parent are taken as its children, relying on children sitting
-            // ahead of parents; everything from the front up to but not including the parent is
+            // Entries before the parent are searched for its children, relying on children sitting
+            // ahead of parents; those whose control descends from the parent are
             // removed, and nothing is removed when the parent is first or absent.
-            if (intParentPos > -1) _lstTargets.RemoveRange(0, intParentPos + 1);
+            for (int i = intParentPos; i > -1; i--) if (IsChildOf(cntrParent, _lstTargets[i].Ascociated)) _lstTargets.RemoveAt(i);
 
             _lstTargets.Insert(FindLocation(ceAdd.Control), new _Entry(ceAdd.Control, ceAdd));
             ceAdd.SetParent(this);
@@ -123,7 +123,7 @@ namespace GalroRo.Interior.Forms.CommandStructure
         public void RemoveChildren(System.Windows.Forms.Control cntrParent)
         {
             int intParentPos = IndexOf(cntrParent) - 1;
-            if (intParentPos > -1) { _lstTargets.RemoveRange(0, intParentPos + 1); FireChangeEvent(); }
+            if (intParentPos > -1) { for (int i = intParentPos; i > -1; i--) if (IsChildOf(cntrParent, _lstTargets[i].Ascociated)) _lstTargets.RemoveAt(i); FireChangeEvent(); }
         }
         /// <summary>
         /// Removes all the targets with the ascociated control types from the collection.
