@@ -478,7 +478,10 @@ namespace GalroRo.Interior.Forms.Controls
 
 		private void tsbRefresh_Click(object sender, System.EventArgs e)
 		{
-			Node_EnsureContent(tvwMain.SelectedNode, true);
+			if (tvwMain.SelectedNode != null)
+			{
+				Node_EnsureContent(tvwMain.SelectedNode, true);
+			}
 		}
 
 		private void tsbHome_Click(object sender, System.EventArgs e)
@@ -1141,7 +1144,14 @@ namespace GalroRo.Interior.Forms.Controls
 					string[] astrDirs;
 
 					// Add additional directories
-					astrDirs = Directory.GetDirectories(strCheckPath);
+					try
+					{
+						astrDirs = Directory.GetDirectories(strCheckPath);
+					}
+					catch (UnauthorizedAccessException)
+					{
+						astrDirs = new string[0];
+					}
 					foreach (string strDir in astrDirs)
 					{
 						strFullName = strDir;
