@@ -234,7 +234,7 @@ namespace GalroRo.Interior.Forms.Data
 			rcDrawer.Y += flRowHeight;
 
 			// Loop for as many rows as we can fit
-			while ((rcDrawer.Y + flRowHeight) < rcBody.Bottom && m_nCurRow < m_dtTable.Rows.Count)
+			while ((rcDrawer.Y + flRowHeight) < rcBody.Bottom && m_nCurRow < m_dtTable.DefaultView.Count)
 			{
 				// Revert to the left hand side of the writing zone
 				rcDrawer.X = rcBody.Left;
@@ -262,7 +262,7 @@ namespace GalroRo.Interior.Forms.Data
 			ev.Graphics.DrawRectangle(Pens.Black, rcBody.X, rcBody.Y, rcBody.Width, rcBody.Height);
 
 			// If we are not finished, we need more pages
-			return m_nCurRow < m_dtTable.Rows.Count; 
+			return m_nCurRow < m_dtTable.DefaultView.Count; 
 		}
 
 		/// <summary>
@@ -331,6 +331,8 @@ namespace GalroRo.Interior.Forms.Data
 			int nCurWidth;
 			foreach(DataRow drRow in dtTable.Rows)
 			{
+				if (drRow.RowState == DataRowState.Deleted)
+					continue;
 				foreach(DataColumn dcCol in dtTable.Columns)
 				{
 					// Widths are truncated to whole units, and cost grows with rows times columns
