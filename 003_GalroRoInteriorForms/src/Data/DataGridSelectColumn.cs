@@ -29,8 +29,8 @@ namespace GalroRo.Interior.Forms.Data
         /// Resolved once from the first entry's type and then reused for every entry. All entries
         /// must therefore expose the value and display members under the same property names.
         /// </summary>
-        private PropertyInfo piValue = null;
-        private PropertyInfo piDisplay = null;
+        private PropertyDescriptor piValue = null;
+        private PropertyDescriptor piDisplay = null;
 
         // Internal class used for bound selections.
         public class _ListEntry
@@ -358,14 +358,14 @@ namespace GalroRo.Interior.Forms.Data
             // This fails while the source is empty, so every key then displays as NullText.
             if (_EnsureMeathods())
             {
-                IList objSource = (IList) cmbbxData.DataSource;
+                IList objSource = _GetSource();
                 foreach (object objEntry in objSource)
                 {
                     // Object.Equals compares boxed keys by type and value. A boxed int never
                     // matches a boxed long of the same number.
-                    if (Object.Equals(piValue.GetValue(objEntry, null), objKey))
+                    if (Object.Equals(piValue.GetValue(objEntry), objKey))
                     {
-                        strContent = piDisplay.GetValue(objEntry, null).ToString();
+                        strContent = piDisplay.GetValue(objEntry).ToString();
                         break;
                     }
                 }
@@ -386,7 +386,7 @@ namespace GalroRo.Interior.Forms.Data
                 // A placeholder entry lets the binding resolve the Name and Key properties from an
                 // item when DisplayMember and ValueMember are set. It is cleared straight after,
                 // leaving an empty bound list.
-                ArrayList arrList = new ArrayList();
+                BindingList<_ListEntry> arrList = new BindingList<_ListEntry>();
                 arrList.Add(new _ListEntry(null, "Temp"));
                 cmbbxData.DataSource = arrList;
                 cmbbxData.DisplayMember = "Name";
@@ -442,12 +442,12 @@ namespace GalroRo.Interior.Forms.Data
                 {
                     if (objSource.Count > 0)
                     {
-                        // GetProperty returns null when the member name matches no public
+                        // The lookup returns null when the member name matches no
                         // property, which makes this method return false.
-                        piValue = objSource[0].GetType().GetProperty(
-                            cmbbxData.ValueMember);
-                        piDisplay = objSource[0].GetType().GetProperty(
-                            cmbbxData.DisplayMember);
+                        piValue = TypeDescriptor.GetProperties(objSource[0])[
+                            cmbbxData.ValueMember];
+                        piDisplay = TypeDescriptor.GetProperties(objSource[0])[
+                            cmbbxData.DisplayMember];
                     }
                 }
             }
