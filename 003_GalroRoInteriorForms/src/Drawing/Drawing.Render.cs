@@ -170,15 +170,13 @@ namespace GalroRo.Interior.Forms.Drawing
             {
                 Bitmap bmpIconBitmap =
                     new Bitmap(icoTemporary.Width, icoTemporary.Height,
-                               System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+                               System.Drawing.Imaging.PixelFormat.Format32bppArgb);
                 using (Graphics gr = Graphics.FromImage(bmpIconBitmap))
                 {
                     Rectangle rectIcon = new Rectangle(0, 0, icoTemporary.Width, icoTemporary.Height);
 
                     gr.FillRectangle(Brushes.Transparent, rectIcon);
                     gr.DrawIconUnstretched(icoTemporary, rectIcon);
-
-                    bmpIconBitmap.MakeTransparent(Color.Transparent);
                 }
 
                 return bmpIconBitmap;
