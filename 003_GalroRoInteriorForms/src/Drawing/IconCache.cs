@@ -81,7 +81,7 @@ namespace GalroRo.Interior.Forms.Drawing
             // A copy is iterated because disposing an entry removes it from the collection.
             foreach (IconEntry ieIcon in new List<IconEntry>(m_iecFileIcons)) ieIcon.Dispose(); //Clean out the icon entries.
             m_iecFileIcons.Clear(); //Clear out the collection.
-            foreach (KeyValuePair<Shell.SystemIcons, Icon> icoSys in m_dictSysIcons) icoSys.Value.Dispose();
+            foreach (KeyValuePair<Shell.SystemIcons, Icon> icoSys in m_dictSysIcons) if (icoSys.Value != null) icoSys.Value.Dispose();
             m_dictSysIcons.Clear();
         }
 
