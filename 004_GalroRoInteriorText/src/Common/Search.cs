@@ -195,8 +195,9 @@ namespace GalroRo.Interior.Text.Common
                         break;
                     case '[':
                     case ']':
-                        sb.Append('\\');
+                        sb.Append('[');
                         sb.Append(c);
+                        sb.Append(']');
                         break;
                     default:
                         sb.Append(c);
