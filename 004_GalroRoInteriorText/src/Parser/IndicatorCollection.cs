@@ -40,6 +40,8 @@ namespace GalroRo.Interior.Text.Parser
 			}
 			set
 			{
+				Break bOld;
+				if( _dictContainer.TryGetValue(key, out bOld) && bOld != null && bOld != value ) OnRemove(bOld);
 				OnSet(value);
 				_dictContainer[key]=value;
 			}
