@@ -187,9 +187,12 @@ namespace GalroRo.Interior.Text.Parser
                 case TokenArray.TokenID.RecordClose:
                     ValuesAppendBuffer(true); 
                     ValuesClose(); 
-                    // Buffering is turned on straight away so that text following the record close
-                    // is collected for the next record.
-                    Buffering = true;
+                    // With a record open token, wait for it again; otherwise buffering is turned on
+                    // straight away so that text following the record close is collected for the next record.
+                    if (_taTokens.IsTokenSet(TokenArray.TokenID.RecordOpen))
+                        Parser_InData();
+                    else
+                        Buffering = true;
                     bContinue = false;
                     break;
                 
@@ -467,12 +470,9 @@ namespace GalroRo.Interior.Text.Parser
         /// True if the token index is set and can be enabled</returns> 
         private bool TokenEnable(TokenArray.TokenID tiIndex)
         {
-            // Look up the break in the array
-            if (_taTokens.IsTokenSet(tiIndex))
+            // Look up the break in the collection by its ID
+            if (Breaks.Contains((int)tiIndex))
             {
-                // The break's index is cast straight from the TokenID, so this relies on the break
-                // list lining up with TokenID values, which depends on the order TokensToBreaks
-                // adds them and on which tokens are set.
                 Breaks[(int)tiIndex].Enabled = true;
                 return true;
             }
