@@ -341,10 +341,11 @@ namespace GalroRo.Interior.Text.Parser
 					htMappings = new Hashtable();
 					for( int i = 0; i < acColumns.Length; i++ )
 					{
-						// Hashtable.Add throws on a repeated or null name. The table is then left
-						// holding only the names before it, and it is not rebuilt until
-						// UpdateMappings.
-						htMappings.Add( Name(i), i );
+						// A repeated name maps to its first column; a null name is not mapped.
+						if( Name(i) != null && !htMappings.Contains(Name(i)) )
+						{
+							htMappings.Add( Name(i), i );
+						}
 					}
 				}
 			}
