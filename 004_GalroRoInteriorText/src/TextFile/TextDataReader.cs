@@ -125,9 +125,11 @@ namespace GalroRo.Interior.Text.TextFile
 					htMappings = new Hashtable();
 					for( int i = 0; i < acColumns.Length; i++ )
 					{
-						// Hashtable.Add throws on a repeated or null name, leaving a partial table
-						// that stays until UpdateMappings.
-						htMappings.Add( Name(i), i );
+						// A repeated name keeps its first column.
+						if( !htMappings.Contains( Name(i) ) )
+						{
+							htMappings.Add( Name(i), i );
+						}
 					}
 				}
 			}
@@ -143,6 +145,7 @@ namespace GalroRo.Interior.Text.TextFile
 		private ArrayList alLine = null;
 		private int nLineNumber = 0;
 		private bool bUseHeader = false;
+		private ArrayList alPending = null;
 
 		// Buffer...
 		private byte[] abBuffer = null;
@@ -397,17 +400,23 @@ namespace GalroRo.Interior.Text.TextFile
 		/// <returns></returns>
 		public bool Read()
 		{
-			// EnsureHeader consumes the first line on the first call even when bUseHeader is
-			// false, where it only sizes the numbered columns. The row returned here is the line
-			// after it.
+			// EnsureHeader consumes the first line on the first call. When bUseHeader is false
+			// that line also sizes the numbered columns and is returned as the first row.
 			_CheckDisposed();
 			bool bIsValid = false;
 
 			// Make sure headers are enabled
-			if( IsEOS() == false )
+			if( IsEOS() == false || alPending != null )
 			{
 				EnsureHeader();
-				try
+				if( alPending != null )
+				{
+					alLine = alPending;
+					alPending = null;
+					nLineNumber++;
+					bIsValid = true;
+				}
+				else try
 				{
 					// Harvest next available line...
 					if( alLine == null ) //not currently using this line set
@@ -428,6 +437,7 @@ namespace GalroRo.Interior.Text.TextFile
 				catch
 				{
 					alLine = null;
+					throw;
 				}
 			}
 			return bIsValid;
@@ -876,6 +886,10 @@ namespace GalroRo.Interior.Text.TextFile
 				{
 					// Index...
 					ccHeaders = new ColumnCollection( this, alstrFields.Count );
+					if( alstrFields.Count > 0 )
+					{
+						alPending = alstrFields;
+					}
 				}
 			}
 		}
