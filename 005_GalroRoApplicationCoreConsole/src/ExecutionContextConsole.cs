@@ -91,9 +91,11 @@ namespace GalroRo.ApplicationCore.Console
             {
 
                 // If creating the derived object throws, there is no context to handle the error,
-                // so the exception is dropped and nothing runs.
+                // so the exception is passed on to the caller.
                 if(econsMain != null)
                     econsMain.ProcessErrorHandlers(e);
+                else
+                    throw;
 
             }
 
