@@ -28,15 +28,15 @@ namespace GalroRo.ApplicationCore.Console.TraceListeners
 
         //*****************************************************************************
         /// <summary>
-        /// Indicates that this listener is thread safe.
+        /// Indicates that this listener is not thread safe.
         /// </summary>
         public override bool IsThreadSafe
         {
             get
             {
-                // Reporting thread safety lets Trace call this listener without taking the global
-                // lock, so the formatter is used without outside locking.
-                return true;
+                // Reporting no thread safety makes Trace lock around calls to this listener, so the
+                // formatter is never used by two threads at once.
+                return false;
             }
         }
 
