@@ -19,11 +19,11 @@ namespace GalroRo.Interior.IO.Extentions
 			string strExt = Path.GetExtension(strSource);
 
 			int intConflict = 1;
-			strTemp = strPath + Path.DirectorySeparatorChar + strName + strExt;
+			strTemp = Path.Combine(strPath ?? string.Empty, strName + strExt);
 			while (File.Exists(strTemp))
 			{
 				intConflict += 1;
-				strTemp = string.Format("{0}{1}{2} ({3}){4}", strPath, Path.DirectorySeparatorChar, strName, intConflict, strExt);
+				strTemp = Path.Combine(strPath ?? string.Empty, string.Format("{0} ({1}){2}", strName, intConflict, strExt));
 			}
 
 			return strTemp;
