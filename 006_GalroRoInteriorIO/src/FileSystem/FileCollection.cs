@@ -69,7 +69,9 @@ namespace GalroRo.Interior.IO.FileSystem {
 					} else {
 						// Without a device the file is removed before it is added to the
 						// destination, so it is never listed in both collections.
-						_Remove(fileMove);
+						if (fileMove.IsDirectory()) nDirCount--; else nFileCount--;
+						ArrRemove(fileMove);
+						fileMove._Parent = null;
 						dirDest._Children._Add(fileMove);
 					}
 				}
@@ -257,7 +259,7 @@ namespace GalroRo.Interior.IO.FileSystem {
 					fileOld = afValues[nPos];
 					// When an entry of the other kind has the same name, it is dropped and
 					// replaced, and its kind's counter is reduced.
-					if (fileOld.IsDirectory() != fileNew.IsDirectory()) {
+					if (fileOld.IsDirectory() != fileAdd.IsDirectory()) {
 						ArrRemoveAt(nPos);
 						if (fileOld.IsDirectory()) nDirCount--; else nFileCount--;
 						fileOld = null;
