@@ -29,6 +29,7 @@ namespace GalroRo.Interior.IO.FileSystem
 
             // Compare weighting first
             UpdateWeighting();
+            fThatOne.UpdateWeighting();
             nResult = nWeighting.CompareTo(fThatOne.nWeighting);
 
             if (nResult == 0)
@@ -139,16 +140,16 @@ namespace GalroRo.Interior.IO.FileSystem
         {
             if (rgexExpression == null)
             {
-                string      strRegEx = strExpression;
+                string      strRegEx = Regex.Escape(strExpression);
 
                 // Escape the "."
-                strRegEx = strRegEx.Replace(".", "[.]");
+                strRegEx = strRegEx.Replace(@"\.", "[.]");
 
                 // Transform the "?" into "."
-                strRegEx = strRegEx.Replace("?", ".");
+                strRegEx = strRegEx.Replace(@"\?", ".");
 
                 // Transform the "*" into ".*"
-                strRegEx = strRegEx.Replace("*", ".*");
+                strRegEx = strRegEx.Replace(@"\*", ".*");
 
                 // Enclose the expression in line start and end
                 strRegEx = "^" + strRegEx + "$";
