@@ -140,7 +140,7 @@ namespace GalroRo.Interior.IO.FileSystem
                 Filter[] afOrder = ICollectionToArray(c);
 
                 foreach (Filter f in afOrder)
-                    Insert(index, f);
+                    Insert(index++, f);
             }
         }
 
