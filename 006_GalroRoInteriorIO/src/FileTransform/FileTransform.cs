@@ -132,6 +132,11 @@ namespace GalroRo.Interior.IO.FileTransform
                     // exist yet.
                     Directory.CreateDirectory(Path.GetDirectoryName(strPathOut));
                     this.OnRefresh(strPathIn, strPathOut);
+
+                    // A copy recreated under a recently deleted name can inherit the old creation
+                    // time, so the age is restarted from now.
+                    if (File.Exists(strPathOut))
+                        File.SetCreationTime(strPathOut, DateTime.Now);
                 }
             }
 
