@@ -137,6 +137,8 @@ namespace GalroRo.Interior.IO
 			// is process-wide while it lasts.
 			Directory.SetCurrentDirectory(strAnchor);
 
+			try
+			{
 			if (strPath.Length == 0)
 			{
 				strPath = Directory.GetCurrentDirectory();
@@ -151,8 +153,11 @@ namespace GalroRo.Interior.IO
 			{
 				strFullPath = strPath.TrimEnd(DirSeps);
 			}
-
-			Directory.SetCurrentDirectory(strCurrentDir);
+			}
+			finally
+			{
+				Directory.SetCurrentDirectory(strCurrentDir);
+			}
 
 			return (strFullPath);
 		}
@@ -193,7 +198,7 @@ namespace GalroRo.Interior.IO
 
 			string strFullPath = Path.GetFullPath(strPath);
 
-			string[] strAnchors = Path.GetFullPath(strAnchor).Split(DirSeps);
+			string[] strAnchors = Path.GetFullPath(strAnchor).TrimEnd(DirSeps).Split(DirSeps);
 
 			string[] strPaths = strFullPath.Split(LocalPath.DirSeps);
 
