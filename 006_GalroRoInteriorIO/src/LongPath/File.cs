@@ -81,7 +81,12 @@ namespace GalroRo.Interior.IO.LongPath
 
             SafeFileHandle handle = GetFileHandle(normalizedPath, mode, access, share, options);
 
-            return new FileStream(handle, access, bufferSize, (options & FileOptions.Asynchronous) == FileOptions.Asynchronous);
+            FileStream stream = new FileStream(handle, access, bufferSize, (options & FileOptions.Asynchronous) == FileOptions.Asynchronous);
+            if (mode == FileMode.Append)
+            {
+                stream.Seek(0, SeekOrigin.End);
+            }
+            return stream;
         }
         #endregion
 
@@ -99,7 +104,7 @@ namespace GalroRo.Interior.IO.LongPath
                 underlyingAccess, 
                 (uint)share, 
                 IntPtr.Zero, 
-                (uint)mode, 
+                (uint)(mode == FileMode.Append ? FileMode.OpenOrCreate : mode), 
                 (uint)options, 
                 IntPtr.Zero );
 
