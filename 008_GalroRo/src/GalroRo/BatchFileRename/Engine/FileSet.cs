@@ -132,10 +132,10 @@ namespace GalroRo.BatchFileRename.Engine
                     {
                         //Disconnect the Event stream from the Rules
                         m_rcRules.Rules.RuleAdded -= new RuleCollection.ChangeEventHandler(RuleSet_RuleAdded);
-                        // RuleRemoving, the event raised before removal, is the one wired to the
+                        // RuleRemoved, the event raised after removal, is the one wired to the
                         // removed handler; the subscribe block below must keep the same pairing or
                         // this unsubscribe will not match.
-                        m_rcRules.Rules.RuleRemoving -= new RuleCollection.ChangeEventHandler(RuleSet_RuleRemoved);
+                        m_rcRules.Rules.RuleRemoved -= new RuleCollection.ChangeEventHandler(RuleSet_RuleRemoved);
                         m_rcRules.Rules.RuleChanged -= new RuleCollection.ChangeEventHandler(RuleSet_RuleChanged);
                         m_rcRules.Rules.RulesClearing -= new RuleCollection.ChangeEventHandler(RuleSet_RulesClearing);
                         m_rcRules.Rules.RulesCleared -= new RuleCollection.ChangeEventHandler(RuleSet_RulesCleared);
@@ -164,7 +164,7 @@ namespace GalroRo.BatchFileRename.Engine
 
                         //Connect the Event stream to the Rules
                         m_rcRules.Rules.RuleAdded += new RuleCollection.ChangeEventHandler(RuleSet_RuleAdded);
-                        m_rcRules.Rules.RuleRemoving += new RuleCollection.ChangeEventHandler(RuleSet_RuleRemoved);
+                        m_rcRules.Rules.RuleRemoved += new RuleCollection.ChangeEventHandler(RuleSet_RuleRemoved);
                         m_rcRules.Rules.RuleChanged += new RuleCollection.ChangeEventHandler(RuleSet_RuleChanged);
                         m_rcRules.Rules.RulesClearing += new RuleCollection.ChangeEventHandler(RuleSet_RulesClearing);
                         m_rcRules.Rules.RulesCleared += new RuleCollection.ChangeEventHandler(RuleSet_RulesCleared);
