@@ -177,9 +177,8 @@ namespace GalroRo.BatchFileRename.Engine.Job
                         m_lstFiles.Add(pfTemp);
                     }
 
-                    // This recursion goes one level past the limit, and the deeper call still
-                    // lists its files.
-                    if ((intDepth <= intMaxDepth))
+                    // Recursion stops at the limit, so files deeper than it are not listed.
+                    if ((intDepth < intMaxDepth))
                     {
                         // Directory recursion
                         this.Directory_AddS(imTask, dirInfo[n].FullName, intDepth + 1);
@@ -200,7 +199,7 @@ namespace GalroRo.BatchFileRename.Engine.Job
         private void Directory_AddL(IMonitor imTask, String strPath, int intDepth)
         {
             PhysicalFile pfTemp = null;
-            // Unlike the short-path variant, files deeper than the limit are never added and
+            // As in the short-path variant, files deeper than the limit are never added and
             // recursion stops at the limit.
             int intMaxDepth = m_intTargetDeapth < 0 ? 0 : m_intTargetDeapth;
 
