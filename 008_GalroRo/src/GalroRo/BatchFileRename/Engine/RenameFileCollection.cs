@@ -273,7 +273,8 @@ namespace GalroRo.BatchFileRename.Engine
         internal void FileList_ProcessStop()
         {
             // Rule state is reset after loading so the next rule pass starts with fresh state.
-            this.Rules.RuleSet.ResetRulesState();
+            if (this.Rules.RuleSet != null)
+                this.Rules.RuleSet.ResetRulesState();
 
             if (this.m_evntRefreshEnd != null)
                 this.m_evntRefreshEnd(this, EventArgs.Empty);
@@ -304,10 +305,13 @@ namespace GalroRo.BatchFileRename.Engine
             // Only the changed file is reprocessed; other files keep their previous new names and
             // the change count is not updated.
             GalroRo.BatchFileRename.Engine.Rules.ExecutionContext recApply = new GalroRo.BatchFileRename.Engine.Rules.ExecutionContext(this);
-            recApply.MoveTo(rfChange.Index);
+            recApply.MoveTo(this.m_lstFiles.IndexOf(rfChange));
 
             // Call rule engine
-            rfChange.NewName = this.m_rsOwner.RuleSet.ApplyRules(recApply);
+            if (this.m_rsOwner.RuleSet != null)
+                rfChange.NewName = this.m_rsOwner.RuleSet.ApplyRules(recApply);
+            else
+                rfChange.NewName = rfChange.CurrentName;
         }
 
        
