@@ -153,9 +153,10 @@ namespace GalroRo.BatchFileRename.Engine
         /// </summary>
         public void Clear()
         {
-            // This empties the table but leaves the total and timestamp unchanged, so callers must
-            // reset those on their own.
+            // This empties the table and resets the total, marking the change with a new timestamp.
             m_dictConflict.Clear();
+            m_intTotalConflicts = 0;
+            m_dtLastTotalChange = System.DateTime.Now;
         }
 
         // ----------------------------------------------------------------------------------------
