@@ -479,7 +479,7 @@ namespace GalroRo.BatchFileRename.Engine.Rules
 				// with WholeWord matches in "x ab y" but not in "xaby".
 				if (_bWholeWord)
 				{
-					sbExpress.Append(@"\b");
+					sbExpress.Append(@"\b(?:");
 				}
 
 				switch (_soOptions)
@@ -499,7 +499,7 @@ namespace GalroRo.BatchFileRename.Engine.Rules
 				
 				if (_bWholeWord)
 				{
-					sbExpress.Append(@"\b");
+					sbExpress.Append(@")\b");
 				}
 
 				try
