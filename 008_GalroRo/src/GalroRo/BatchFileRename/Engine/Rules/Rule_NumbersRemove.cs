@@ -226,9 +226,9 @@ namespace GalroRo.BatchFileRename.Engine.Rules
 				string strInclude = _bNonChar ? @"\W*\d+\W*" : @"\d+";
 
 				_feFront = new Regex(@"^" + strInclude, RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline);
-				// The lookarounds stop a centre match at the very start or very end of the text,
-				// so those runs are left to the front and end options.
-				_feCentre = new Regex(@"(?<!^)" + strInclude + @"(?!$)", RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline);
+				// The lookarounds and the atomic group stop a centre match touching any part of a run
+				// at the very start or very end of the text, so those runs are left to the front and end options.
+				_feCentre = new Regex(@"(?<!^" + (_bNonChar ? @"\W*\d*" : @"\d*") + @")(?>" + strInclude + @")(?!$)", RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline);
 				_feEnd = new Regex(strInclude + @"$", RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline);
 			}
 		}
