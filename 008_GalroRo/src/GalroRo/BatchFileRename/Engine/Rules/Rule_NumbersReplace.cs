@@ -155,6 +155,8 @@ namespace GalroRo.BatchFileRename.Engine.Rules
                     catch (Exception) { m_ciParseRegion = CultureInfo.CurrentCulture; }
                     finally { m_strParseRegion = m_ciParseRegion.Name; }
 
+                    ResetState();
+
                     FireRuleChanged();
                 }
             }
@@ -451,8 +453,8 @@ namespace GalroRo.BatchFileRename.Engine.Rules
                 if (m_bMatchDecimalNumber)
                 {
                     m_sbBuffer.Append(@"(");
-                    // The decimal separator comes from the parse culture but is not part of the
-                    // cache key, so changing ParseRegion alone does not rebuild the pattern.
+                    // The decimal separator comes from the parse culture, so changing ParseRegion
+                    // resets the cached pattern and it is rebuilt here.
                     m_sbBuffer.Append(Regex.Escape(ParseRegionCulture.NumberFormat.NumberDecimalSeparator));
                     m_sbBuffer.Append(@"[0-9]+");
                     m_sbBuffer.Append(@")?");
