@@ -373,7 +373,8 @@ namespace GalroRo.BatchFileRename.WinGUI
 		private void dgvFiles_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
 		{
 			// Colours names longer than MAX_PATH so they stand out before a rename is attempted.
-			if (m_blstFiles[e.RowIndex].CurrentFile.NewNameLength > MAX_PATH)
+			if (e.RowIndex >= 0 && e.RowIndex < m_blstFiles.Count
+				&& m_blstFiles[e.RowIndex].CurrentFile.NewNameLength > MAX_PATH)
 			{  // Name is too long
 				e.CellStyle.ForeColor = Color.Maroon;
 			}  // Name is too long
