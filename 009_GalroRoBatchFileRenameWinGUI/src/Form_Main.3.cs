@@ -295,7 +295,14 @@ namespace GalroRo.BatchFileRename.WinGUI
         builder.Append(flv.CurrentName);
       }
 
-      Clipboard.SetText(builder.ToString());
+      if (builder.Length > 0)
+      {
+        Clipboard.SetText(builder.ToString());
+      }
+      else
+      {
+        Clipboard.SetDataObject(String.Empty, true);
+      }
     }
 
     /// <summary>
