@@ -628,7 +628,7 @@ namespace GalroRo.BatchFileRename.WinGUI
             {
                 ListViewItem lviRule = lvRules.Items[intPos];
 
-                if (lviRule.Selected)
+                if (lviRule.Selected && !lvRules.Items[intPos - 1].Selected)
                 {
                     Rule_Base ruRule = (Rule_Base)lviRule.Tag;
 
@@ -665,7 +665,7 @@ namespace GalroRo.BatchFileRename.WinGUI
             {
                 ListViewItem lviRule = lvRules.Items[intPos];
 
-                if (lviRule.Selected)
+                if (lviRule.Selected && !lvRules.Items[intPos + 1].Selected)
                 {
                     Rule_Base ruRule = (Rule_Base)lviRule.Tag;
 
