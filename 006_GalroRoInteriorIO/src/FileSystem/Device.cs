@@ -442,6 +442,7 @@ namespace GalroRo.Interior.IO.FileSystem
 					dirParent.Files._Remove(fileMove);
 					// dirDest must not be null whenever the file has a parent.
 					dirDest.Files._Add(fileMove);
+					if (fileMove.IsDirectory()) fileMove._SetFlags(File.StateFlags.NeedsRefresh);
 				}
 			}
 			finally
