@@ -264,6 +264,7 @@ namespace GalroRo.Interior.Text
 						sb.Append('.');
 						break;
 					case '$':
+					case '{':
 					case '(':
 					case ')':
 					case ']':
@@ -320,6 +321,7 @@ namespace GalroRo.Interior.Text
 						sb.Append('.');
 						break;
 					case '$':
+					case '{':
 					case '(':
 					case ')':
 					case ']':
