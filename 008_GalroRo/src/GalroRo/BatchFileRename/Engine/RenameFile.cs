@@ -46,6 +46,10 @@ namespace GalroRo.BatchFileRename.Engine
 			{
 				return m_intIndex;
 			}
+			internal set
+			{
+				m_intIndex = value;
+			}
 		}
 		public PhysicalFile Physical
 		{

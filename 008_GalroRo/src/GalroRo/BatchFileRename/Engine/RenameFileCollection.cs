@@ -367,10 +367,10 @@ namespace GalroRo.BatchFileRename.Engine
                     this.m_intChangeCount--;
                 }
 
-                // Removing an entry leaves the later entries' stored indexes unchanged, so they no
-                // longer match their list positions until the next refresh.
+                // The later entries move up one place, so their stored indexes follow.
                 this.m_lstFiles.Remove(rfUpdate);
                 this.m_dictFiles.Remove(pfUpdate.ID);
+                for (int n = 0; n < this.m_lstFiles.Count; n++) this.m_lstFiles[n].Index = n;
             }
         }
 
