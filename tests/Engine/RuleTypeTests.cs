@@ -32,7 +32,9 @@ namespace BatchFileRename.Tests.Engine
             { new Rule_SpaceRemove(), "__my  file__.txt", "my file.txt" },
             { new Rule_TextRemove { Length = 4 }, "IMG_0001.txt", "0001.txt" },
             { new Rule_NumbersRemove(), "01 - Song 2.txt", "Song.txt" },
+            { new Rule_NumbersRemove { RemoveFront = false, RemoveEnd = false, CentreAction = Rule_NumbersRemove.RemoveCentre.Remove }, "a12b34.txt", "ab34.txt" },
             { new Rule_TextReplace { SearchFor = "cat", ReplaceWith = "dog" }, "Cat cat.txt", "dog dog.txt" },
+            { new Rule_TextReplace { SearchFor = "cat|dog", SearchType = Rule_TextReplace.SearchOptions.Regular_Expression, WholeWord = true, ReplaceWith = "pet" }, "catalog hotdog cat.txt", "catalog hotdog pet.txt" },
             { new Rule_NumbersReplace { Action = Rule_NumbersReplace.ReplaceOperation.Add, NumberReplace = "10", Digits = 3 }, "track 7.txt", "track 017.txt" },
             { new Rule_DateTimeReplace { MatchRegion = "en-US", Action = Rule_DateTimeReplace.ReplaceOperation.Add, ActionTimeSpan = TimeSpan.FromDays(1), OutputFormat = Rule_DateTimeReplace.Format.Custom, FormatCustom = "yyyy-MM-dd" }, "party 12-31-2020.txt", "party 2021-01-01.txt" },
             { new Rule_ChangeCase { NewCase = Rule_ChangeCase.CaseChange.Upper }, "abc.txt", "ABC.txt" },
@@ -62,6 +64,37 @@ namespace BatchFileRename.Tests.Engine
             fsFiles.RenameFiles.ApplyRules();
 
             Assert.Equal(strExpected, fsFiles.RenameFiles[0].NewName);
+        }
+
+        /// <summary>
+        /// After a file is deleted, a later file renamed by hand and a number rule added use
+        /// each file's place in the list as it now stands, and a removed rule no longer applies.
+        /// </summary>
+        [Fact]
+        public void AfterADeleteRenamesAndNumbersFollowTheList()
+        {
+            Directory.CreateDirectory(_strRoot);
+            foreach (string strName in new[] { "a.txt", "b.txt", "c.txt" })
+                File.WriteAllText(_strRoot + strName, strName);
+            RuleSet rsRules = new RuleSet();
+            rsRules.Rules.Add(new Rule_TextAdd { Text = "New " });
+            FileSet fsFiles = new FileSet(false, true);
+            fsFiles.RuleSet = rsRules;
+            fsFiles.PhysicalFiles.RootDirectory = _strRoot;
+            fsFiles.RefreshDirect();
+            fsFiles.RenameFiles.ApplyRules();
+
+            PhysicalFile pfGone = fsFiles.RenameFiles[0].Physical;
+            File.Delete(pfGone.GetFullPath());
+            fsFiles.RefreshBlock(new[] { pfGone });
+            RenameFile rfLast = fsFiles.RenameFiles[1];
+            rfLast.CurrentName = "z.txt";
+            Assert.Equal("New z.txt", rfLast.NewName);
+
+            rsRules.Rules.Add(new Rule_NumbersAdd());
+            rsRules.Rules.RemoveAt(0);
+            Assert.Equal(new[] { "01 - " + fsFiles.RenameFiles[0].CurrentName, "02 - z.txt" },
+                new[] { fsFiles.RenameFiles[0].NewName, rfLast.NewName });
         }
     }
 }
