@@ -25,6 +25,18 @@ namespace BatchFileRename.Tests.Text
                 Assert.Equal(2, tdr.GetInt32("size"));
                 Assert.False(tdr.Read());
             }
+            // Blank header names repeat; a file read without a header keeps its first line as data.
+            File.WriteAllText(strFile, "name,,,size\r\nc,,,2\r\n");
+            using (TextDataReader tdr = new TextDataReader(strFile, true))
+            {
+                Assert.True(tdr.Read());
+                Assert.Equal("2", tdr["size"]);
+            }
+            using (TextDataReader tdr = new TextDataReader(strFile, false))
+            {
+                Assert.True(tdr.Read());
+                Assert.Equal("name", tdr[0]);
+            }
             File.Delete(strFile);
         }
 
