@@ -273,7 +273,8 @@ namespace GalroRo.BatchFileRename.Engine
         internal void FileList_ProcessStop()
         {
             // Rule state is reset after loading so the next rule pass starts with fresh state.
-            this.Rules.RuleSet.ResetRulesState();
+            if (this.Rules.RuleSet != null)
+                this.Rules.RuleSet.ResetRulesState();
 
             if (this.m_evntRefreshEnd != null)
                 this.m_evntRefreshEnd(this, EventArgs.Empty);
@@ -304,10 +305,13 @@ namespace GalroRo.BatchFileRename.Engine
             // Only the changed file is reprocessed; other files keep their previous new names and
             // the change count is not updated.
             GalroRo.BatchFileRename.Engine.Rules.ExecutionContext recApply = new GalroRo.BatchFileRename.Engine.Rules.ExecutionContext(this);
-            recApply.MoveTo(rfChange.Index);
+            recApply.MoveTo(this.m_lstFiles.IndexOf(rfChange));
 
             // Call rule engine
-            rfChange.NewName = this.m_rsOwner.RuleSet.ApplyRules(recApply);
+            if (this.m_rsOwner.RuleSet != null)
+                rfChange.NewName = this.m_rsOwner.RuleSet.ApplyRules(recApply);
+            else
+                rfChange.NewName = rfChange.CurrentName;
         }
 
        
@@ -363,10 +367,10 @@ namespace GalroRo.BatchFileRename.Engine
                     this.m_intChangeCount--;
                 }
 
-                // Removing an entry leaves the later entries' stored indexes unchanged, so they no
-                // longer match their list positions until the next refresh.
+                // The later entries move up one place, so their stored indexes follow.
                 this.m_lstFiles.Remove(rfUpdate);
                 this.m_dictFiles.Remove(pfUpdate.ID);
+                for (int n = 0; n < this.m_lstFiles.Count; n++) this.m_lstFiles[n].Index = n;
             }
         }
 
