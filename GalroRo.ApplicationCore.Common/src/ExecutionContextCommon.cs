@@ -268,7 +268,7 @@ namespace GalroRo.ApplicationCore.Common
 		/// Determines whether the process is a 64-bit or not.
 		/// </summary>
 		/// <returns>True if the process is a 64-bit process, otherwise false</returns>
-		private static bool IsWOW64Process()
+		private static bool Is64BitProcess()
 			{
 			// Pointer size is 8 bytes only in a 64-bit process.
 			return 8 == IntPtr.Size;
