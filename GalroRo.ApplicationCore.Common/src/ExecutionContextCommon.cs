@@ -471,11 +471,11 @@ namespace GalroRo.ApplicationCore.Common
 					( typeof(T).IsInterface && asmMain.GetTypes()[iType].IsClass && !asmMain.GetTypes()[iType].IsAbstract && typeof(T).IsAssignableFrom(asmMain.GetTypes()[iType]) ) )
 					{
 					// Create an instance of the object and return it
-					System.Reflection.ConstructorInfo ciTaskHandler = asmMain.GetTypes()[iType].GetConstructor( new Type[0] );
+					System.Reflection.ConstructorInfo ciConstructor = asmMain.GetTypes()[iType].GetConstructor( new Type[0] );
 					// Throws NullReferenceException if the first matching type has no
 					// parameterless constructor. The search stops at the first match in reflection
 					// order.
-					tOut = (T)ciTaskHandler.Invoke( null );
+					tOut = (T)ciConstructor.Invoke( null );
 					break;
 					}
 				}
