@@ -110,13 +110,13 @@ namespace GalroRo.ApplicationCore.Console.TraceListeners
         public static ListenerConsole AddListener()
         {
 
-            ListenerConsole tllfOutputFile = new ListenerConsole();
+            ListenerConsole tlcNew = new ListenerConsole();
 
             // Each call adds another listener, so calling it twice prints every trace message
             // twice.
-            Trace.Listeners.Add(tllfOutputFile);
+            Trace.Listeners.Add(tlcNew);
 
-            return tllfOutputFile;
+            return tlcNew;
 
 
         }
