@@ -45,7 +45,7 @@ namespace GalroRo.ApplicationCore.Forms
         /// ApplicationStartInstance always runs on the first form's thread.
         /// </summary>
         private delegate void _AppInstanceStart(string[] args);
-        private delegate void _ProcessOnlineVersion(string args);
+        private delegate void _ProcessOnlineVersion(string strVersion);
         private LocalContext _acForms = null;
 
         /// <summary>
