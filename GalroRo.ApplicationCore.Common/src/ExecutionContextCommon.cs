@@ -268,7 +268,7 @@ namespace GalroRo.ApplicationCore.Common
 		/// Determines whether the process is a 64-bit or not.
 		/// </summary>
 		/// <returns>True if the process is a 64-bit process, otherwise false</returns>
-		private static bool IsWOW64Process()
+		private static bool Is64BitProcess()
 			{
 			// Pointer size is 8 bytes only in a 64-bit process.
 			return 8 == IntPtr.Size;
@@ -471,11 +471,11 @@ namespace GalroRo.ApplicationCore.Common
 					( typeof(T).IsInterface && asmMain.GetTypes()[iType].IsClass && !asmMain.GetTypes()[iType].IsAbstract && typeof(T).IsAssignableFrom(asmMain.GetTypes()[iType]) ) )
 					{
 					// Create an instance of the object and return it
-					System.Reflection.ConstructorInfo ciTaskHandler = asmMain.GetTypes()[iType].GetConstructor( new Type[0] );
+					System.Reflection.ConstructorInfo ciConstructor = asmMain.GetTypes()[iType].GetConstructor( new Type[0] );
 					// Throws NullReferenceException if the first matching type has no
 					// parameterless constructor. The search stops at the first match in reflection
 					// order.
-					tOut = (T)ciTaskHandler.Invoke( null );
+					tOut = (T)ciConstructor.Invoke( null );
 					break;
 					}
 				}
