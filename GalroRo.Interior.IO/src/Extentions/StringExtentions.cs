@@ -13,20 +13,20 @@ namespace GalroRo.Interior.IO.Extentions
 		/// </summary>
 		public static string GetNextAvailableFileName(this string strSource)
 		{
-			string strTemp;
+			string strCandidate;
 			string strPath = Path.GetDirectoryName(strSource);
 			string strName = Path.GetFileNameWithoutExtension(strSource);
 			string strExt = Path.GetExtension(strSource);
 
 			int intConflict = 1;
-			strTemp = Path.Combine(strPath ?? string.Empty, strName + strExt);
-			while (File.Exists(strTemp))
+			strCandidate = Path.Combine(strPath ?? string.Empty, strName + strExt);
+			while (File.Exists(strCandidate))
 			{
 				intConflict += 1;
-				strTemp = Path.Combine(strPath ?? string.Empty, string.Format("{0} ({1}){2}", strName, intConflict, strExt));
+				strCandidate = Path.Combine(strPath ?? string.Empty, string.Format("{0} ({1}){2}", strName, intConflict, strExt));
 			}
 
-			return strTemp;
+			return strCandidate;
 		}
 
 		/// <summary>

@@ -72,7 +72,7 @@ namespace GalroRo.Interior.IO.FileSystem
         /// Copies name, size, times and attributes but not the tag or state flags, so a copy starts
         /// with no pending work.
         /// </summary>
-        protected File(Directory objParent, File fileCopy) : this(objParent)
+        protected File(Directory dirParent, File fileCopy) : this(dirParent)
         {
             strName = fileCopy.strName;
             lnSize = fileCopy.lnSize;
@@ -172,17 +172,17 @@ namespace GalroRo.Interior.IO.FileSystem
 
 				while (--i >= 0)
 				{
-					char nChar = strName[i];
+					char cChar = strName[i];
 
-					if (nChar == '.')
+					if (cChar == '.')
 					{
 						return strName.Substring(i, nEnd - i);
 					}
 					else
 					{
-						if (nChar == Path.DirectorySeparatorChar ||
-							nChar == Path.AltDirectorySeparatorChar ||
-							nChar == Path.VolumeSeparatorChar)
+						if (cChar == Path.DirectorySeparatorChar ||
+							cChar == Path.AltDirectorySeparatorChar ||
+							cChar == Path.VolumeSeparatorChar)
 						{
 							break;
 						}

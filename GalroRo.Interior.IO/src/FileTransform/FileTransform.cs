@@ -118,9 +118,9 @@ namespace GalroRo.Interior.IO.FileTransform
 
             // An expired cached copy is deleted here and reported as false, as is a missing one,
             // so both cases fall through to regeneration.
-            bool bRefresh = this.CheckFile(strPathOut);
+            bool bValid = this.CheckFile(strPathOut);
 
-            if (!bRefresh)
+            if (!bValid)
             {
                 string strPathIn = this.fmLocations.MakeFullSourcePath(strPath);
 

@@ -86,11 +86,11 @@ namespace GalroRo.Interior.IO.MIMETypes
         /// </summary>
         private GalroRo.Interior.IO.Common.FileDisposition _ParseMainType(string strName)
         {
-            string strLowerName = _CleanString(strName);
+            string strCleanName = _CleanString(strName);
 
             try
             {
-                return (GalroRo.Interior.IO.Common.FileDisposition)Enum.Parse(typeof(GalroRo.Interior.IO.Common.FileDisposition), strLowerName, true);
+                return (GalroRo.Interior.IO.Common.FileDisposition)Enum.Parse(typeof(GalroRo.Interior.IO.Common.FileDisposition), strCleanName, true);
             }
             catch (Exception)
             {

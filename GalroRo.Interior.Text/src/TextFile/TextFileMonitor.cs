@@ -332,8 +332,8 @@ namespace GalroRo.Interior.Text.TextFile
                 // Changes
                 _FileState fsLoader = new _FileState();
                 bool bChange = true;
-                bool bTest = false;
-                bool bTest2 = false;
+                bool bWaitForChange = false;
+                bool bLoadNewLines = false;
                 // File size tracking
                 long nfSize = -1;
 
@@ -379,11 +379,11 @@ namespace GalroRo.Interior.Text.TextFile
                             {
                                 // Detect changes, but initial state is unknown
                                 if (fileOpen.Length > nfSize)
-                                    bTest2 = true;
+                                    bLoadNewLines = true;
                                 else if (fileOpen.Length < nfSize)
                                     bChange = true;
                                 else 
-                                    bTest = true;
+                                    bWaitForChange = true;
                             }
                             else
                             {
@@ -392,11 +392,11 @@ namespace GalroRo.Interior.Text.TextFile
                                 if (nfSize != -1)
                                     bChange = true;
                                 else
-                                    bTest = true;
+                                    bWaitForChange = true;
                             }
 
                             // Do watch if no change detected from size
-                            if (bTest)
+                            if (bWaitForChange)
                             {
                                 // The one-second timeout keeps the loop polling the size even when
                                 // no watcher event arrives.
@@ -413,11 +413,11 @@ namespace GalroRo.Interior.Text.TextFile
                                     fileOpen = new FileInfo(m_strFileName);
                                 }
                                 // Clear out flag
-                                bTest = false;
+                                bWaitForChange = false;
                             }
                                 
                             // See if we need to load new lines
-                            if (bTest2)
+                            if (bLoadNewLines)
                             {
                                 // Load the lines
                                 fsLoader.Open(fileOpen.FullName);
@@ -437,7 +437,7 @@ namespace GalroRo.Interior.Text.TextFile
                                 // The size is taken after reading, so data written during the read
                                 // shows up as further growth on the next pass.
                                 nfSize = fileOpen.Length;
-                                bTest2 = false; 
+                                bLoadNewLines = false; 
                             }
                         }
                     }
