@@ -37,12 +37,10 @@ namespace GalroRo.Interior.IO.Extentions
 		{
 			StringBuilder sbResult = new StringBuilder(strFileName.Length);
 			char[] chaInvalid = Path.GetInvalidFileNameChars();
-			char chrCurrent;
 			bool blnSkip = false;
 
-			foreach (char chrCurrent_loopVariable in strFileName)
+			foreach (char chrCurrent in strFileName)
 			{
-				chrCurrent = chrCurrent_loopVariable;
 				//If the current character is not in the invalid characters array
 				if (Array.IndexOf(chaInvalid, chrCurrent) == -1)
 				{

@@ -150,9 +150,7 @@ namespace GalroRo.Interior.IO.FileTags
 		/// </remarks>
 		public TagValue Add(FileDisposition tcCategory, int tID)
 		{
-			TagValue tvReturn = Add(new TagID(tcCategory, tID));
-
-			return tvReturn;
+			return Add(new TagID(tcCategory, tID));
 		}
 		/// <summary>
 		/// Adds a tag ID using category and ID
@@ -165,9 +163,7 @@ namespace GalroRo.Interior.IO.FileTags
 			// Convert.ChangeType accepts enums and other IConvertible values, so long 5 becomes 5.
 			// A non-convertible value throws InvalidCastException, and one outside the int range
 			// throws OverflowException.
-			TagValue tvReturn = Add(new TagID(tcCategory, (int)Convert.ChangeType(tID, typeof(int))));
-
-			return tvReturn;
+			return Add(new TagID(tcCategory, (int)Convert.ChangeType(tID, typeof(int))));
 		}
 		/// <summary>
 		/// Adds a tag ID using category, ID, and the default value

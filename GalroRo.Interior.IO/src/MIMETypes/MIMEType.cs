@@ -100,9 +100,7 @@ namespace GalroRo.Interior.IO.MIMETypes
 
         private string _CleanString(string strName)
         {
-            string strRet = strName.Trim();
-
-            return strRet;
+            return strName.Trim();
         }
 
         #endregion

@@ -300,8 +300,7 @@ namespace GalroRo.Interior.Text.Parser
 
 			public string Name( int nColumn )
 			{
-				string strAlias = acColumns[nColumn].Name;
-				return strAlias;
+				return acColumns[nColumn].Name;
 			}
 
 			public int Ordinal( string strName )

@@ -119,7 +119,7 @@ namespace GalroRo.Interior.IO.FileTags.EXIF
 		{
 			try
 			{
-				EXIFTagID kicConvert = (EXIFTagID)Enum.Parse(typeof(EXIFTagID), strCode, true);
+				Enum.Parse(typeof(EXIFTagID), strCode, true);
 				return true;
 			}
 			catch (Exception)
