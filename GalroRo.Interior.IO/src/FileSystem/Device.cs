@@ -154,7 +154,7 @@ namespace GalroRo.Interior.IO.FileSystem
 			// event subscribers are not, so a deserialized device starts with a fresh root that
 			// holds only its name.
 			dirRoot = new Directory(this);
-			dirRoot.Name = (string)info.GetString("Root");
+			dirRoot.Name = info.GetString("Root");
 
 			farFilter = (FilterAcceptReject)info.GetValue("Filter", typeof(FilterAcceptReject));
 		}

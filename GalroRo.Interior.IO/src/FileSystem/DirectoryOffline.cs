@@ -37,7 +37,7 @@ namespace GalroRo.Interior.IO.FileSystem
         {
             // Any caps bit in the low six bits (mask 0x3F) reports the capability. For example, a
             // value of 0x40 gives false and 0x01 gives true.
-            return (((int)dcTest & (int)0x3F) == 0x00) ? false : true;
+            return (((int)dcTest & 0x3F) == 0x00) ? false : true;
         }
 
         #region Device overrides

@@ -216,15 +216,15 @@ namespace GalroRo.Interior.IO.FileSystem
 				}
 				else if (lnSize < SizeBoundry.MegaByte)
 				{
-					return String.Format("{0:#.##} KB", (float)(lnSize / SizeBoundryF.KilaByte));
+					return String.Format("{0:#.##} KB", lnSize / SizeBoundryF.KilaByte);
 				}
 				else  if (lnSize < SizeBoundry.GigaByte)
 				{
-					return String.Format("{0:#.##} MB", (float)(lnSize / SizeBoundryF.MegaByte));
+					return String.Format("{0:#.##} MB", lnSize / SizeBoundryF.MegaByte);
 				}
 				else
 				{
-					return String.Format("{0:#.##} GB", (float)(lnSize / SizeBoundryF.GigaByte));
+					return String.Format("{0:#.##} GB", lnSize / SizeBoundryF.GigaByte);
 				}
 			}
 		}
