@@ -13,20 +13,20 @@ namespace GalroRo.Interior.IO.Extentions
 		/// </summary>
 		public static string GetNextAvailableFileName(this string strSource)
 		{
-			string strTemp;
+			string strCandidate;
 			string strPath = Path.GetDirectoryName(strSource);
 			string strName = Path.GetFileNameWithoutExtension(strSource);
 			string strExt = Path.GetExtension(strSource);
 
 			int intConflict = 1;
-			strTemp = Path.Combine(strPath ?? string.Empty, strName + strExt);
-			while (File.Exists(strTemp))
+			strCandidate = Path.Combine(strPath ?? string.Empty, strName + strExt);
+			while (File.Exists(strCandidate))
 			{
 				intConflict += 1;
-				strTemp = Path.Combine(strPath ?? string.Empty, string.Format("{0} ({1}){2}", strName, intConflict, strExt));
+				strCandidate = Path.Combine(strPath ?? string.Empty, string.Format("{0} ({1}){2}", strName, intConflict, strExt));
 			}
 
-			return strTemp;
+			return strCandidate;
 		}
 
 		/// <summary>
@@ -37,12 +37,10 @@ namespace GalroRo.Interior.IO.Extentions
 		{
 			StringBuilder sbResult = new StringBuilder(strFileName.Length);
 			char[] chaInvalid = Path.GetInvalidFileNameChars();
-			char chrCurrent;
 			bool blnSkip = false;
 
-			foreach (char chrCurrent_loopVariable in strFileName)
+			foreach (char chrCurrent in strFileName)
 			{
-				chrCurrent = chrCurrent_loopVariable;
 				//If the current character is not in the invalid characters array
 				if (Array.IndexOf(chaInvalid, chrCurrent) == -1)
 				{

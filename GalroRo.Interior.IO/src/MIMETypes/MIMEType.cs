@@ -86,11 +86,11 @@ namespace GalroRo.Interior.IO.MIMETypes
         /// </summary>
         private GalroRo.Interior.IO.Common.FileDisposition _ParseMainType(string strName)
         {
-            string strLowerName = _CleanString(strName);
+            string strCleanName = _CleanString(strName);
 
             try
             {
-                return (GalroRo.Interior.IO.Common.FileDisposition)Enum.Parse(typeof(GalroRo.Interior.IO.Common.FileDisposition), strLowerName, true);
+                return (GalroRo.Interior.IO.Common.FileDisposition)Enum.Parse(typeof(GalroRo.Interior.IO.Common.FileDisposition), strCleanName, true);
             }
             catch (Exception)
             {
@@ -100,9 +100,7 @@ namespace GalroRo.Interior.IO.MIMETypes
 
         private string _CleanString(string strName)
         {
-            string strRet = strName.Trim();
-
-            return strRet;
+            return strName.Trim();
         }
 
         #endregion
