@@ -7,7 +7,7 @@ namespace GalroRo.Interior.Forms.CommandStructure
     {
         #region Private
 
-        readonly Dictionary<Type, CacheEntry> _lstTargets = new Dictionary<Type, CacheEntry>();
+        readonly Dictionary<Type, CacheEntry> _dictEntries = new Dictionary<Type, CacheEntry>();
 
         #endregion
 
@@ -23,10 +23,10 @@ namespace GalroRo.Interior.Forms.CommandStructure
         {
             CacheEntry ceCacheEntry;
 
-            if (!_lstTargets.TryGetValue(typCommand, out ceCacheEntry))
+            if (!_dictEntries.TryGetValue(typCommand, out ceCacheEntry))
             {
                 ceCacheEntry = new CacheEntry(typCommand);
-                _lstTargets.Add(typCommand, ceCacheEntry);
+                _dictEntries.Add(typCommand, ceCacheEntry);
             }
 
             return ceCacheEntry;
@@ -35,12 +35,12 @@ namespace GalroRo.Interior.Forms.CommandStructure
         public void Remove(Type typCommand)
         {
             // Removing a type that is not cached does nothing.
-            _lstTargets.Remove(typCommand);
+            _dictEntries.Remove(typCommand);
         }
 
         public bool Contains(Type typCommand)
         {
-            return _lstTargets.ContainsKey(typCommand);
+            return _dictEntries.ContainsKey(typCommand);
         }
 
         #endregion
