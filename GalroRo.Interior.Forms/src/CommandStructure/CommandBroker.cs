@@ -56,19 +56,19 @@ namespace GalroRo.Interior.Forms.CommandStructure
 		}
 
 			//	invoke type-mode execute
-		public ICommand Execute(Type tpyCommand)
+		public ICommand Execute(Type typCommand)
 		{
-			return Execute(tpyCommand, null);
+			return Execute(typCommand, null);
 		}
 
 			//	invoke type-mode execute
-		public ICommand Execute(Type tpyCommand, object[] aobjParams)
+		public ICommand Execute(Type typCommand, object[] aobjParams)
 		{
 			ICommand cmdExec = null;
 
 			// If no target is registered for the type, nothing runs, no events are raised, and
 			// null is returned.
-			Target.TargetEntry teExec = _tcTargets.FindCommandTarget(tpyCommand);
+			Target.TargetEntry teExec = _tcTargets.FindCommandTarget(typCommand);
 			if (teExec != null)
 			{
 				cmdExec = teExec.PrepareCommand();

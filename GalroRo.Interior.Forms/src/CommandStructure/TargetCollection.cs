@@ -143,9 +143,9 @@ namespace GalroRo.Interior.Forms.CommandStructure
         /// <summary>
         /// Attempts to find a Target's execute method which resolves the specified command.
         /// </summary>
-        /// <param name="tpyCommand">The command to resolve.</param>
+        /// <param name="typCommand">The command to resolve.</param>
         /// <returns>Returns the specific Target.CommandEntry method which handles the command, or <code>null</code>.</returns>
-        internal Target.TargetEntry FindCommandTarget(Type tpyCommand)
+        internal Target.TargetEntry FindCommandTarget(Type typCommand)
         {
             // The first entry in order that handles the command is returned, so nested controls
             // take priority over containers.
@@ -153,7 +153,7 @@ namespace GalroRo.Interior.Forms.CommandStructure
             int i = 0;
             while (i < _lstTargets.Count)
             {
-                cteTest = _lstTargets[i].HandlesCommand(tpyCommand);
+                cteTest = _lstTargets[i].HandlesCommand(typCommand);
                 if (cteTest != null) return cteTest;
                 i++;
             }
@@ -280,9 +280,9 @@ namespace GalroRo.Interior.Forms.CommandStructure
             /// Returns the command target entry (Target.TargetEntry) which handles the type of command, if the
             /// Target object is set. If the Target object is <code>null</code>, <code>null</code> is returned.
             /// </summary>
-            public GalroRo.Interior.Forms.CommandStructure.Target.TargetEntry HandlesCommand(System.Type tpyCommand)
+            public GalroRo.Interior.Forms.CommandStructure.Target.TargetEntry HandlesCommand(System.Type typCommand)
             {
-                if (Target != null) return Target.HandlesCommand(tpyCommand); else return null;
+                if (Target != null) return Target.HandlesCommand(typCommand); else return null;
             }
             /// <summary>
             /// Compares the associated control with obj itself, not with another entry's control.
