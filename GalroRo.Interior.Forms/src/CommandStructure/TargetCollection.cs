@@ -177,15 +177,15 @@ namespace GalroRo.Interior.Forms.CommandStructure
             stbRet.AppendLine("Targets");
             while (i < _lstTargets.Count)
             {
-                var lstCurr = _lstTargets[i];
+                var entCurr = _lstTargets[i];
                 stbRet.Append("\t");
                 stbRet.Append(i);
                 stbRet.Append(": ");
-                stbRet.Append(lstCurr.Ascociated.ToString());
-                if (lstCurr.Target != null)
+                stbRet.Append(entCurr.Ascociated.ToString());
+                if (entCurr.Target != null)
                 {
                     stbRet.Append(" > ");
-                    stbRet.AppendLine(lstCurr.Target.ToString());
+                    stbRet.AppendLine(entCurr.Target.ToString());
                 }
                 else stbRet.AppendLine(" > #-Marker-#");
                 i++;
