@@ -52,17 +52,17 @@ namespace GalroRo.Interior.Forms.Collections
             string strNameProperty, string strValueProperty)
         {
             PropertyInfo piName = null;
-            PropertyInfo piExpiration = null;
+            PropertyInfo piValue = null;
             foreach (Object o in colData)
             {
                 if (piName == null)
                     piName = o.GetType().GetProperty(strNameProperty);
-                if (piExpiration == null)
-                    piExpiration = o.GetType().GetProperty(strValueProperty);
+                if (piValue == null)
+                    piValue = o.GetType().GetProperty(strValueProperty);
 
                 alValues.Add(
                     new ListEntry((string)piName.GetValue(o, null),
-                    piExpiration.GetValue(o, null)));
+                    piValue.GetValue(o, null)));
             }
         }
         /// <summary>
