@@ -83,25 +83,25 @@ namespace GalroRo.Interior.Forms.HelpStructure
         /// </summary>
         public T GetHelpID(Control cntrHelp)
         {
-            T _result = default(T);
+            T tResult = default(T);
             for (Control cntrTemp = cntrHelp; cntrTemp != null; cntrTemp = cntrTemp.Parent)
             {
-                if (LookupHelpID(cntrTemp, out _result))
+                if (LookupHelpID(cntrTemp, out tResult))
                 {
-                    return _result;
+                    return tResult;
                 }
             }
             return _tDefaultHelpID;
         }
 
-        private bool LookupHelpID(Control cntrRemove, out T tResult)
+        private bool LookupHelpID(Control cntrLookup, out T tResult)
         {
             // A control's own entry beats a type entry. Types must match exactly, so an entry for
             // a base class does not match a subclass.
-            if (_dictControlMap.TryGetValue(cntrRemove, out tResult))
+            if (_dictControlMap.TryGetValue(cntrLookup, out tResult))
                 return true;
 
-            Type tpControl = cntrRemove.GetType();
+            Type tpControl = cntrLookup.GetType();
             if (_dictTypeMap.TryGetValue(tpControl, out tResult))
                 return true;
 
