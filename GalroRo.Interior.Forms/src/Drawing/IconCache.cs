@@ -186,7 +186,7 @@ namespace GalroRo.Interior.Forms.Drawing
             /// Each handle adds one reference; disposing the handle or finalising it releases it
             /// exactly once, since the field is cleared afterwards.
             /// </summary>
-            internal IconHandleFile(IconEntry iconImage) { m_ieIcon = iconImage; m_ieIcon._IncInstanceCount(); }
+            internal IconHandleFile(IconEntry ieIcon) { m_ieIcon = ieIcon; m_ieIcon._IncInstanceCount(); }
 
             #region IIconReference Members
 
