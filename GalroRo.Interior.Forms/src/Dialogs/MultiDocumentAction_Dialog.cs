@@ -77,17 +77,17 @@ namespace GalroRo.Interior.Forms.Dialogs
 			lvDocuments.Items.Clear();
 		}
 
-		public void AddDocument(object strDocuments)
+		public void AddDocument(object objDocument)
 		{
-			Row_Add(strDocuments);
+			Row_Add(objDocument);
 		}
 
 
-		public void AddDocuments(object[] astrDocuments)
+		public void AddDocuments(object[] aobjDocuments)
 		{
-			for (int i = 0; i < astrDocuments.Length; i++)
+			for (int i = 0; i < aobjDocuments.Length; i++)
 			{
-				Row_Add(astrDocuments[i]);
+				Row_Add(aobjDocuments[i]);
 			}
 		}
 
@@ -95,14 +95,14 @@ namespace GalroRo.Interior.Forms.Dialogs
 		{
 			// Documents come back in list order, which is sorted ascending by the first column,
 			// not in the order they were added.
-			object[] astrActionDocuments = new object[lvDocuments.CheckedItems.Count];
+			object[] aobjActionDocuments = new object[lvDocuments.CheckedItems.Count];
 
 			for (int i = 0; i < lvDocuments.CheckedItems.Count; i++)
 			{
-				astrActionDocuments[i] = lvDocuments.CheckedItems[i].Tag;
+				aobjActionDocuments[i] = lvDocuments.CheckedItems[i].Tag;
 			}
 
-			return astrActionDocuments;
+			return aobjActionDocuments;
 		}
 
 		#endregion
