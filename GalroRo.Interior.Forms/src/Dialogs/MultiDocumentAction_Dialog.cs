@@ -67,9 +67,9 @@ namespace GalroRo.Interior.Forms.Dialogs
 		/// Add columns before documents, because a row only gets values for the columns present
 		/// when it is added.
 		/// </summary>
-		public void AddColumn(string strName, string strMeathodPath)
+		public void AddColumn(string strName, string strPropertyPath)
 		{
-			Column_Add(strName, strMeathodPath);
+			Column_Add(strName, strPropertyPath);
 		}
 
 		public void ClearDocument()
@@ -195,7 +195,7 @@ namespace GalroRo.Interior.Forms.Dialogs
 
 		#region Utility Methods
 
-		public ColumnHeader Column_Add(string strName, string strMeathodPath)
+		public ColumnHeader Column_Add(string strName, string strPropertyPath)
 		{
 			// A column with the same name is reused, and its property path is replaced.
 			ColumnHeader column = lvDocuments.Columns[strName];
@@ -211,7 +211,7 @@ namespace GalroRo.Interior.Forms.Dialogs
 
 			if (column != null)
 			{
-				column.Tag = strMeathodPath;
+				column.Tag = strPropertyPath;
 			}
 
 			return column;
