@@ -14,23 +14,23 @@ namespace GalroRo.Interior.Forms.Collections
         private MethodInfo miCompareValue = null;
         private bool bInvert = false;
 
-        public PropertyComparer(Type typeObject, string strMeathod)
+        public PropertyComparer(Type typeObject, string strProperty)
         {
-            PropertyInfo piPropertyInfo = typeObject.GetProperty(strMeathod);
+            PropertyInfo piPropertyInfo = typeObject.GetProperty(strProperty);
 
             if (piPropertyInfo == null)
-                throw new ArgumentException("The compare property is unknown.", strMeathod);
+                throw new ArgumentException("The compare property is unknown.", strProperty);
 
-            Type[] aobjParameters = new Type[1] { typeof(object) };
+            Type[] atypParameters = new Type[1] { typeof(object) };
 
             miGetValue = piPropertyInfo.GetGetMethod();
             // CompareTo(object) is looked up on the property's declared type. If there is none,
             // Compare falls back to a case-insensitive comparison of the ToString() values.
-            miCompareValue = piPropertyInfo.PropertyType.GetMethod("CompareTo", aobjParameters);
+            miCompareValue = piPropertyInfo.PropertyType.GetMethod("CompareTo", atypParameters);
         }
 
-        public PropertyComparer(Type typeObject, string strMeathod, bool bInvert)
-            : this(typeObject, strMeathod)
+        public PropertyComparer(Type typeObject, string strProperty, bool bInvert)
+            : this(typeObject, strProperty)
         {
             this.bInvert = bInvert;
         }
