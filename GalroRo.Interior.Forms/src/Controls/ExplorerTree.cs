@@ -710,14 +710,14 @@ namespace GalroRo.Interior.Forms.Controls
 			// Add MyFavorites...
 			if (ShowMyFavorites)
 			{
-				TreeNode tnMyNetwork = new TreeNode();
-				tnMyNetwork.Tag = new FileStorageDirectory("My Favorites", Environment.GetFolderPath(Environment.SpecialFolder.Favorites));
-				tnMyNetwork.Text = "My Favorites";
-				tnMyNetwork.Name = "My Favorites";
-				tnMyNetwork.ImageIndex = 26;
-				tnMyNetwork.SelectedImageIndex = 26;
-				FileStorage.Expand_MarkNode(tnMyNetwork);
-				m_tnRootNode.Nodes.Add(tnMyNetwork);
+				TreeNode tnMyFavorites = new TreeNode();
+				tnMyFavorites.Tag = new FileStorageDirectory("My Favorites", Environment.GetFolderPath(Environment.SpecialFolder.Favorites));
+				tnMyFavorites.Text = "My Favorites";
+				tnMyFavorites.Name = "My Favorites";
+				tnMyFavorites.ImageIndex = 26;
+				tnMyFavorites.SelectedImageIndex = 26;
+				FileStorage.Expand_MarkNode(tnMyFavorites);
+				m_tnRootNode.Nodes.Add(tnMyFavorites);
 			}
 
 			// The Desktop root has a Tag and an empty relative path. Its own folders are therefore
@@ -1133,7 +1133,7 @@ namespace GalroRo.Interior.Forms.Controls
 
 			public override void FillTreeNode(TreeNode tnParent, string strPath)
 			{
-				TreeNode tnDrive;
+				TreeNode tnDir;
 				string strName, strFullName;
 				string strCheckPath = MakeFullPath(strPath);
 
@@ -1156,14 +1156,14 @@ namespace GalroRo.Interior.Forms.Controls
 					{
 						strFullName = strDir;
 						strName = strFullName.Substring(strFullName.LastIndexOf(Path.DirectorySeparatorChar) + 1);
-						tnDrive = new TreeNode();
-						tnDrive.Tag = null;
-						tnDrive.Text = strName;
-						tnDrive.Name = strName;
-						tnDrive.ImageIndex = 1;
+						tnDir = new TreeNode();
+						tnDir.Tag = null;
+						tnDir.Text = strName;
+						tnDir.Name = strName;
+						tnDir.ImageIndex = 1;
 
-						FileStorage.Expand_MarkNode(tnDrive);
-						tnParent.Nodes.Add(tnDrive);
+						FileStorage.Expand_MarkNode(tnDir);
+						tnParent.Nodes.Add(tnDir);
 					}
 				}
 			}
