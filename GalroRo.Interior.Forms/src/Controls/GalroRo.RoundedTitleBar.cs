@@ -91,7 +91,7 @@ namespace GalroRo.Interior.Forms.Controls
 
 			// This is the width of the bright band as a fraction of the bar. Contrast 0 gives
 			// 0.05, 0.5 gives 0.025, and 1 gives zero width.
-			float fltMidpoint = (1.0f - m_fltContrast) * 0.05f;
+			float fltBandWidth = (1.0f - m_fltContrast) * 0.05f;
 
 			colorBlend.Positions[0] = 0.0f;
 			// Angle moves the darkness between the ends: the start is darkened by 0.1 × Angle and
@@ -99,11 +99,11 @@ namespace GalroRo.Interior.Forms.Controls
 			colorBlend.Colors[0] = ColorWheel.Utility.DarkenHSL(BackColor, (double) (0.1f * m_fltAngle));
 
 			// The band sits at Angle along the gradient. Example: Angle 0.5 and Contrast 0.5 give
-			// midpoint 0.025, so the positions are 0.5 and 0.525.
-			colorBlend.Positions[1] = fltMidpoint / 2.0f + (1.0f - fltMidpoint) * m_fltAngle;
+			// band width 0.025, so the positions are 0.5 and 0.525.
+			colorBlend.Positions[1] = fltBandWidth / 2.0f + (1.0f - fltBandWidth) * m_fltAngle;
 			colorBlend.Colors[1] = ColorWheel.Utility.LightenHSL(BackColor, m_fltContrast * 0.3f);
 
-			colorBlend.Positions[2] = colorBlend.Positions[1] + fltMidpoint;
+			colorBlend.Positions[2] = colorBlend.Positions[1] + fltBandWidth;
 			colorBlend.Colors[2] = ColorWheel.Utility.LightenHSL(BackColor, m_fltContrast * 0.3f);
 
 			colorBlend.Positions[3] = 1.0f;

@@ -114,7 +114,7 @@ namespace GalroRo.Interior.Forms.Controls
 
             // The width of the highlight band: Contrast 0.5 gives 0.025, Contrast 0 gives 0.05,
             // and Contrast 1 gives 0.
-            float contrast = (1 - m_fltContrast) * .05f;
+            float fltBandWidth = (1 - m_fltContrast) * .05f;
             
             cb.Positions[0] = 0;
             // Angle moves the highlight and shares the darkening between the ends. At Angle 1 the
@@ -123,10 +123,10 @@ namespace GalroRo.Interior.Forms.Controls
 
             // With Angle 0.5 and Contrast 0.5 the band runs from 0.0125 + 0.975 × 0.5 = 0.5 to
             // 0.525.
-            cb.Positions[1] = contrast / 2 + (1 - contrast) * m_fltAngle ;
+            cb.Positions[1] = fltBandWidth / 2 + (1 - fltBandWidth) * m_fltAngle ;
             cb.Colors[1] = Utility.LightenHSL(this.BackColor, m_fltContrast * 0.3f);
 
-            cb.Positions[2] = cb.Positions[1] + contrast;
+            cb.Positions[2] = cb.Positions[1] + fltBandWidth;
             cb.Colors[2] = Utility.LightenHSL(this.BackColor, m_fltContrast * 0.3f);
             
             cb.Positions[3] = 1;
