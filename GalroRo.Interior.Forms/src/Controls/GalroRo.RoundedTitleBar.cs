@@ -85,7 +85,7 @@ namespace GalroRo.Interior.Forms.Controls
 		{
 			LinearGradientBrush brush = null;
 			ColorBlend colorBlend = new ColorBlend(4);
-			RectangleF rect = (RectangleF) new Rectangle(0, 0, Width, Height);
+			RectangleF rect = new Rectangle(0, 0, Width, Height);
 
 			brush = new LinearGradientBrush(rect, BackColor, BackColor, m_lgmDirection);
 
@@ -96,7 +96,7 @@ namespace GalroRo.Interior.Forms.Controls
 			colorBlend.Positions[0] = 0.0f;
 			// Angle moves the darkness between the ends: the start is darkened by 0.1 × Angle and
 			// the end by 0.1 × (1 − Angle). At 0.5 both are darkened by 0.05.
-			colorBlend.Colors[0] = ColorWheel.Utility.DarkenHSL(BackColor, (double) (0.1f * m_fltAngle));
+			colorBlend.Colors[0] = ColorWheel.Utility.DarkenHSL(BackColor, 0.1f * m_fltAngle);
 
 			// The band sits at Angle along the gradient. Example: Angle 0.5 and Contrast 0.5 give
 			// band width 0.025, so the positions are 0.5 and 0.525.

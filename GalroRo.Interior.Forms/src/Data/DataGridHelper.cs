@@ -294,14 +294,14 @@ namespace GalroRo.Interior.Forms.Data
 			{
 				if (dgCurrent.TableStyles.Contains(dvSource.Table.TableName))
 				{
-					gsTable = (DataGridTableStyle)dgCurrent.TableStyles[dvSource.Table.TableName];
+					gsTable = dgCurrent.TableStyles[dvSource.Table.TableName];
 				}
 			}
 			else
 			{
 				if (dgCurrent.TableStyles.Count > 0)
 				{
-					gsTable = (DataGridTableStyle)dgCurrent.TableStyles[0];
+					gsTable = dgCurrent.TableStyles[0];
 				}
 			}
 			return gsTable;

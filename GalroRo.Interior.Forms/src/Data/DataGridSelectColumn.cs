@@ -326,7 +326,7 @@ namespace GalroRo.Interior.Forms.Data
             // DataGridTableStyle.DataGrid is null until the table style is added to a grid.
             // Parenting is retried on every call until that happens.
             if (cmbbxData.Parent == null && DataGridTableStyle.DataGrid != null)
-                cmbbxData.Parent = (Control) DataGridTableStyle.DataGrid;
+                cmbbxData.Parent = DataGridTableStyle.DataGrid;
         }
 
         // Get or set the currently selected (keyed) value in the ComboBox.
