@@ -1066,21 +1066,20 @@ namespace GalroRo.Interior.Forms.Controls
 			{
 				string[] astrDrives = Environment.GetLogicalDrives();
 				TreeNode tnDrive;
-				string strName, strPath2;
+				string strName;
 
 				foreach (string strDrive in astrDrives)
 				{
-					strPath2 = strDrive;
 					// The first two characters of the drive, e.g. "C:" from "C:\", serve as both
 					// the text and the Find key.
-					strName = strPath2.Substring(0, Math.Min(2, strPath2.Length));
+					strName = strDrive.Substring(0, Math.Min(2, strDrive.Length));
 
 					tnDrive = new TreeNode();
-					tnDrive.Tag = new FileStorageDirectory(strName, strPath2);
+					tnDrive.Tag = new FileStorageDirectory(strName, strDrive);
 					tnDrive.Text = strName;
 					tnDrive.Name = strName;
 
-					switch (Kernel32.GetDriveType(strPath2))
+					switch (Kernel32.GetDriveType(strDrive))
 					{
 						case Kernel32.DRIVE_TYPE.REMOVABLE:
 							tnDrive.ImageIndex = 17;
@@ -1134,7 +1133,7 @@ namespace GalroRo.Interior.Forms.Controls
 			public override void FillTreeNode(TreeNode tnParent, string strPath)
 			{
 				TreeNode tnDir;
-				string strName, strFullName;
+				string strName;
 				string strCheckPath = MakeFullPath(strPath);
 
 				// A folder that no longer exists yields no children. With the placeholder already
@@ -1154,8 +1153,7 @@ namespace GalroRo.Interior.Forms.Controls
 					}
 					foreach (string strDir in astrDirs)
 					{
-						strFullName = strDir;
-						strName = strFullName.Substring(strFullName.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+						strName = strDir.Substring(strDir.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 						tnDir = new TreeNode();
 						tnDir.Tag = null;
 						tnDir.Text = strName;

@@ -41,9 +41,8 @@ namespace GalroRo.Interior.Forms.Controls
             get
             {
                 // Milliseconds are always zero. For example 2 days, 3, 4 and 5 gives 2.03:04:05.
-                TimeSpan ts = new TimeSpan((int) nudDays.Value, (int) numHours.Value,
+                return new TimeSpan((int) nudDays.Value, (int) numHours.Value,
                     (int) nudMinutes.Value, (int) nudSeconds.Value);
-                return ts;
             }
             set
             {

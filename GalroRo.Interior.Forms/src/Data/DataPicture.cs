@@ -314,8 +314,7 @@ namespace GalroRo.Interior.Forms.Data
 				try
 				{
 					// Unreadable or non-image files are ignored and the current picture is kept.
-					Image image = Image.FromFile(openFileDialog.FileName);
-					Image = image;
+					Image = Image.FromFile(openFileDialog.FileName);
 				}
 				catch (Exception) {}
 			}
@@ -389,8 +388,7 @@ namespace GalroRo.Interior.Forms.Data
 
 					try
 					{
-						int offset = 0;
-						mem.Write(data, offset, data.Length - offset);
+						mem.Write(data, 0, data.Length);
 						Bitmap bitmap = new Bitmap(mem);
 						mem.Close();
 						ev.Value = bitmap;

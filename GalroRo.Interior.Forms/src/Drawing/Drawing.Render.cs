@@ -17,7 +17,6 @@ namespace GalroRo.Interior.Forms.Drawing
         public static ImageAttributes GetBlackAndWhiteImageAttribute()
         {
             ImageAttributes iaBlackWhite;
-            float[][] matrixItems;
 
             float[][] colorMatrixElements = {
                     new float[] {0.299f, 0.299f, 0.299f, 0, 0},
@@ -27,14 +26,12 @@ namespace GalroRo.Interior.Forms.Drawing
                     new float[] {0,      0,      0,      0, 1}
                 };
 
-            matrixItems = colorMatrixElements;
-
             iaBlackWhite = new ImageAttributes();
 
             // ColorAdjustType.Bitmap limits the matrix to bitmap drawing, so brushes and pens
             // drawn with these attributes keep their colours.
             iaBlackWhite.SetColorMatrix(
-                new ColorMatrix(matrixItems), ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
+                new ColorMatrix(colorMatrixElements), ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
 
             return iaBlackWhite;
         }
