@@ -542,8 +542,7 @@ namespace GalroRo.Interior.Forms.Controls
 
 		private void txtPath_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			// Key value 13 is Enter.
-			if (e.KeyValue == 13)
+			if (e.KeyValue == (int)Keys.Enter)
 			{
 				Path_NavigateTo(txtPath.Text, true);
 				txtPath.Focus();
