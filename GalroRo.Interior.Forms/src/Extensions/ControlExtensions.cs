@@ -93,8 +93,8 @@ namespace GalroRo.Interior.Forms.Extensions
             Control ctrlCurr = ctrlOwner;
             while (ctrlCurr != null)
             {
-                Point pScreen = ctrlCurr.PointToClient(Cursor.Position);
-                ctrlCurr = ctrlCurr.GetChildAtPoint(pScreen, GetChildAtPointSkip.None);
+                Point pClient = ctrlCurr.PointToClient(Cursor.Position);
+                ctrlCurr = ctrlCurr.GetChildAtPoint(pClient, GetChildAtPointSkip.None);
                 ctrlRet = (ctrlCurr != null ? ctrlCurr : ctrlRet);
             }
             return ctrlRet;
