@@ -356,7 +356,7 @@ namespace GalroRo.Interior.Forms.Data
         {
             string strContent = null;
             // This fails while the source is empty, so every key then displays as NullText.
-            if (_EnsureMeathods())
+            if (_EnsureProperties())
             {
                 IList objSource = _GetSource();
                 foreach (object objEntry in objSource)
@@ -432,7 +432,7 @@ namespace GalroRo.Interior.Forms.Data
         /// <returns>
         ///  True if the operation was successful, otherwise false.
         /// </returns>
-        private bool _EnsureMeathods()
+        private bool _EnsureProperties()
         {
             // While the source is empty both stay null, and the lookup is retried on each call.
             if (piValue == null || piDisplay == null)
