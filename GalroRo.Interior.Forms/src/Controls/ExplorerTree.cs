@@ -542,8 +542,7 @@ namespace GalroRo.Interior.Forms.Controls
 
 		private void txtPath_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			// Key value 13 is Enter.
-			if (e.KeyValue == 13)
+			if (e.KeyValue == (int)Keys.Enter)
 			{
 				Path_NavigateTo(txtPath.Text, true);
 				txtPath.Focus();
@@ -710,14 +709,14 @@ namespace GalroRo.Interior.Forms.Controls
 			// Add MyFavorites...
 			if (ShowMyFavorites)
 			{
-				TreeNode tnMyNetwork = new TreeNode();
-				tnMyNetwork.Tag = new FileStorageDirectory("My Favorites", Environment.GetFolderPath(Environment.SpecialFolder.Favorites));
-				tnMyNetwork.Text = "My Favorites";
-				tnMyNetwork.Name = "My Favorites";
-				tnMyNetwork.ImageIndex = 26;
-				tnMyNetwork.SelectedImageIndex = 26;
-				FileStorage.Expand_MarkNode(tnMyNetwork);
-				m_tnRootNode.Nodes.Add(tnMyNetwork);
+				TreeNode tnMyFavorites = new TreeNode();
+				tnMyFavorites.Tag = new FileStorageDirectory("My Favorites", Environment.GetFolderPath(Environment.SpecialFolder.Favorites));
+				tnMyFavorites.Text = "My Favorites";
+				tnMyFavorites.Name = "My Favorites";
+				tnMyFavorites.ImageIndex = 26;
+				tnMyFavorites.SelectedImageIndex = 26;
+				FileStorage.Expand_MarkNode(tnMyFavorites);
+				m_tnRootNode.Nodes.Add(tnMyFavorites);
 			}
 
 			// The Desktop root has a Tag and an empty relative path. Its own folders are therefore
@@ -1066,21 +1065,20 @@ namespace GalroRo.Interior.Forms.Controls
 			{
 				string[] astrDrives = Environment.GetLogicalDrives();
 				TreeNode tnDrive;
-				string strName, strPath2;
+				string strName;
 
 				foreach (string strDrive in astrDrives)
 				{
-					strPath2 = strDrive;
 					// The first two characters of the drive, e.g. "C:" from "C:\", serve as both
 					// the text and the Find key.
-					strName = strPath2.Substring(0, Math.Min(2, strPath2.Length));
+					strName = strDrive.Substring(0, Math.Min(2, strDrive.Length));
 
 					tnDrive = new TreeNode();
-					tnDrive.Tag = new FileStorageDirectory(strName, strPath2);
+					tnDrive.Tag = new FileStorageDirectory(strName, strDrive);
 					tnDrive.Text = strName;
 					tnDrive.Name = strName;
 
-					switch (Kernel32.GetDriveType(strPath2))
+					switch (Kernel32.GetDriveType(strDrive))
 					{
 						case Kernel32.DRIVE_TYPE.REMOVABLE:
 							tnDrive.ImageIndex = 17;
@@ -1133,8 +1131,8 @@ namespace GalroRo.Interior.Forms.Controls
 
 			public override void FillTreeNode(TreeNode tnParent, string strPath)
 			{
-				TreeNode tnDrive;
-				string strName, strFullName;
+				TreeNode tnDir;
+				string strName;
 				string strCheckPath = MakeFullPath(strPath);
 
 				// A folder that no longer exists yields no children. With the placeholder already
@@ -1154,16 +1152,15 @@ namespace GalroRo.Interior.Forms.Controls
 					}
 					foreach (string strDir in astrDirs)
 					{
-						strFullName = strDir;
-						strName = strFullName.Substring(strFullName.LastIndexOf(Path.DirectorySeparatorChar) + 1);
-						tnDrive = new TreeNode();
-						tnDrive.Tag = null;
-						tnDrive.Text = strName;
-						tnDrive.Name = strName;
-						tnDrive.ImageIndex = 1;
+						strName = strDir.Substring(strDir.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+						tnDir = new TreeNode();
+						tnDir.Tag = null;
+						tnDir.Text = strName;
+						tnDir.Name = strName;
+						tnDir.ImageIndex = 1;
 
-						FileStorage.Expand_MarkNode(tnDrive);
-						tnParent.Nodes.Add(tnDrive);
+						FileStorage.Expand_MarkNode(tnDir);
+						tnParent.Nodes.Add(tnDir);
 					}
 				}
 			}

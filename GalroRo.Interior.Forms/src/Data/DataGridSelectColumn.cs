@@ -326,7 +326,7 @@ namespace GalroRo.Interior.Forms.Data
             // DataGridTableStyle.DataGrid is null until the table style is added to a grid.
             // Parenting is retried on every call until that happens.
             if (cmbbxData.Parent == null && DataGridTableStyle.DataGrid != null)
-                cmbbxData.Parent = (Control) DataGridTableStyle.DataGrid;
+                cmbbxData.Parent = DataGridTableStyle.DataGrid;
         }
 
         // Get or set the currently selected (keyed) value in the ComboBox.
@@ -356,7 +356,7 @@ namespace GalroRo.Interior.Forms.Data
         {
             string strContent = null;
             // This fails while the source is empty, so every key then displays as NullText.
-            if (_EnsureMeathods())
+            if (_EnsureProperties())
             {
                 IList objSource = _GetSource();
                 foreach (object objEntry in objSource)
@@ -432,7 +432,7 @@ namespace GalroRo.Interior.Forms.Data
         /// <returns>
         ///  True if the operation was successful, otherwise false.
         /// </returns>
-        private bool _EnsureMeathods()
+        private bool _EnsureProperties()
         {
             // While the source is empty both stay null, and the lookup is retried on each call.
             if (piValue == null || piDisplay == null)
