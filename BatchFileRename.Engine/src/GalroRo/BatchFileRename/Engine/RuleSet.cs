@@ -137,7 +137,7 @@ namespace GalroRo.BatchFileRename.Engine
 			XmlSerializer xsLoad = null;
 
 			using (System.IO.StringReader srXML = new System.IO.StringReader(strXML))
-			using (System.Xml.XmlTextReader xrSource = new System.Xml.XmlTextReader((TextReader)srXML))
+			using (System.Xml.XmlTextReader xrSource = new System.Xml.XmlTextReader(srXML))
 			{
 				xrSource.XmlResolver = null;
 				xsLoad = new XmlSerializer(typeof(RuleSet));
