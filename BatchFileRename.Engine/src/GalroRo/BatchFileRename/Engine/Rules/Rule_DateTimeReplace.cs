@@ -409,19 +409,19 @@ namespace GalroRo.BatchFileRename.Engine.Rules
 			// has run.
 			m_sbBuffer.Length = 0;
 			MatchCollection mcMatches = m_reDateTime.Matches(strSource);
-			int intMach = -1;
+			int intTargetMatch = -1;
 
 			if(m_rmMatch == ReplaceMatch.Offset)
 			{
 				switch(m_opMatchOffsetAnchor)
 				{
 					case OffsetPosition.Front:
-						intMach = m_intMatchOffset;
+						intTargetMatch = m_intMatchOffset;
 						break;
 					case OffsetPosition.End:
 						// Counts from the last match: with 5 matches and offset 0 this gives index
 						// 4, and offset 1 gives 3. An offset outside the range matches nothing.
-						intMach = mcMatches.Count - m_intMatchOffset - 1;
+						intTargetMatch = mcMatches.Count - m_intMatchOffset - 1;
 						break;
 				}
 			}
@@ -467,7 +467,7 @@ namespace GalroRo.BatchFileRename.Engine.Rules
 							}
 							break;
 						case ReplaceMatch.Offset:
-							bMatched = (i == intMach);
+							bMatched = (i == intTargetMatch);
 							break;
 						case ReplaceMatch.All:
 							bMatched = true;
