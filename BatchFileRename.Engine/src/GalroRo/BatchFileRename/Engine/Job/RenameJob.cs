@@ -154,21 +154,21 @@ namespace GalroRo.BatchFileRename.Engine.Job
 		/// </summary>
 		private void RenameFile(string strFrom, string strTo)
 		{
-			string strSourceFull;
+			string strDestPath;
 			// A name that differs only in case goes through an interim "cs_" prefixed name first,
 			// so the move is not treated as a move onto itself.
 			bool bNewNameSameOriginalDiffCase = string.Compare(strFrom, strTo, true) == 0;
 			PhysicalFile pfProcess = m_rfSource.Physical;
 
 			// DirectoryName is concatenated directly, so it must already end with a separator.
-			strSourceFull = pfProcess.DirectoryName + strTo;
+			strDestPath = pfProcess.DirectoryName + strTo;
 
 			if (bNewNameSameOriginalDiffCase)
 			{
 				pfProcess.MoveTo(pfProcess.DirectoryName + @"cs_" + strTo);
 			}
 
-			pfProcess.MoveTo(strSourceFull);
+			pfProcess.MoveTo(strDestPath);
 		}
 
 		#endregion
