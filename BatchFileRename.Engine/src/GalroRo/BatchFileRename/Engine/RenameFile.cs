@@ -70,8 +70,8 @@ namespace GalroRo.BatchFileRename.Engine
 				{
 					// DirectoryName is used as a prefix here, so it is expected to end with a
 					// separator.
-					string strNewLocalPath = m_pfActualFile.DirectoryName + value;
-					m_pfActualFile.MoveTo(strNewLocalPath);
+					string strNewFullPath = m_pfActualFile.DirectoryName + value;
+					m_pfActualFile.MoveTo(strNewFullPath);
 					_FileRenamed(true);
 				}
 			}
