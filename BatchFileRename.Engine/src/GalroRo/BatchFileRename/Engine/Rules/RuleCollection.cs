@@ -1006,7 +1006,7 @@ namespace GalroRo.BatchFileRename.Engine.Rules
 		{
 			private string _strName;
 			private Direction _dirDirection;
-			private MemberList<T>.Property _propName = null;
+			private MemberList<T>.Property _propProperty = null;
 
 			internal PropertyCompare(string propName, Direction dirDirection)
 			{
@@ -1031,7 +1031,7 @@ namespace GalroRo.BatchFileRename.Engine.Rules
 			{
 				get
 				{
-					return _propName;
+					return _propProperty;
 				}
 			}
 			/// <summary>
@@ -1051,12 +1051,12 @@ namespace GalroRo.BatchFileRename.Engine.Rules
 			/// </summary>
 			internal void _Resolve(MemberList<T> mlSource)
 			{
-				if (_propName == null)
+				if (_propProperty == null)
 				{
-					_propName = mlSource[_strName];
+					_propProperty = mlSource[_strName];
 				}
 
-				if (_propName == null)
+				if (_propProperty == null)
 				{
 					throw new IndexOutOfRangeException(string.Concat(@"Property '", _strName, @"' cannot be resolved."));
 				}
