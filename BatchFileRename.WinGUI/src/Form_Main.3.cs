@@ -67,13 +67,13 @@ namespace GalroRo.BatchFileRename.WinGUI
     /// </summary>
     private void lvRules_ItemChecked(object sender, ItemCheckedEventArgs e)
     {
-      Rule_Base rule_index = m_fsCurrentFiles.RuleSet.Rules[e.Item.Index];
+      Rule_Base rbRule = m_fsCurrentFiles.RuleSet.Rules[e.Item.Index];
       // Rule updates are held open and closed by timRules, so several checks in a row end in one
       // batch update.
       RuleUpdates_Batch();
 
       // stop recursive cycle with rule sets
-      rule_index.Enabled = e.Item.Checked;
+      rbRule.Enabled = e.Item.Checked;
     }
 
     /// <summary>
@@ -83,8 +83,8 @@ namespace GalroRo.BatchFileRename.WinGUI
     {
       if (e.Label != null)
       {
-        Rule_Base rule_index = m_fsCurrentFiles.RuleSet.Rules[e.Item];
-        rule_index.Name = e.Label;
+        Rule_Base rbRule = m_fsCurrentFiles.RuleSet.Rules[e.Item];
+        rbRule.Name = e.Label;
       }
     }
     
