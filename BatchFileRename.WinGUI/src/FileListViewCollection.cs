@@ -133,7 +133,7 @@ namespace GalroRo.BatchFileRename.WinGUI
 		/// A single args object is reused for every event by calling Reset, so handlers should copy
 		/// Index rather than keep the object.
 		/// </summary>
-		private FileMarkedChangedEventArgs m_fmceFileMarkerArge = new FileMarkedChangedEventArgs();
+		private FileMarkedChangedEventArgs m_fmceFileMarkedArgs = new FileMarkedChangedEventArgs();
 
 		public event FileMarkedChangedEventHandler FileMarkedChanged
 		{
@@ -174,7 +174,7 @@ namespace GalroRo.BatchFileRename.WinGUI
 			base.ClearItems();
 		}
 
-		internal void _FireFileMarkedChangedEvent(FileListView rfSender)
+		internal void _FireFileMarkedChangedEvent(FileListView flvSender)
 		{
 			// While HoldMarkChangedEvents is set, mark changes still happen but no listener is
 			// told about them.
@@ -182,9 +182,9 @@ namespace GalroRo.BatchFileRename.WinGUI
 			if (m_evntFileMarkedChangedEvent != null)
 			{
 				// IndexOf gives -1 when the sender is not in this list.
-				int intIndex = this.IndexOf(rfSender);
-				m_fmceFileMarkerArge.Reset(intIndex);
-				m_evntFileMarkedChangedEvent(this, m_fmceFileMarkerArge);
+				int intIndex = this.IndexOf(flvSender);
+				m_fmceFileMarkedArgs.Reset(intIndex);
+				m_evntFileMarkedChangedEvent(this, m_fmceFileMarkedArgs);
 			}
 		}
 
