@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 
-using GalroRo.ApplicationCore.Common;
 using GalroRo.ApplicationCore.Forms.Dialogs;
 using GalroRo.BatchFileRename.Engine;
 using GalroRo.BatchFileRename.Engine.Job;
@@ -33,7 +32,7 @@ namespace GalroRo.BatchFileRename.WinGUI
 				StringBuilder sbMessage = new StringBuilder();
 				String strCompanyAnchor;
 				String strProductAnchor;
-				GalroRo.ApplicationCore.Common.Product.OnlineLocation olLocation = ((ExecutionContextCommon)ExecutionContext.Current).GetOnlineLocation();
+				GalroRo.ApplicationCore.Common.Product.OnlineLocation olLocation = ExecutionContext.Current.GetOnlineLocation();
 
 				strCompanyAnchor = olLocation.MakeCompanyAnchor("Example Software");
 				strProductAnchor = olLocation.MakeProductAnchor(dlgAbout.AboutText.Name);
@@ -55,7 +54,7 @@ namespace GalroRo.BatchFileRename.WinGUI
 				dlgAbout.HTMLMessage = sbMessage.ToString();
 				dlgAbout.AboutLogo = Icon.ToBitmap();
 				dlgAbout.InternetLocation = olLocation;
-				dlgAbout.LogLocation = ((ExecutionContextCommon)ExecutionContext.Current).UserDataPath;
+				dlgAbout.LogLocation = ExecutionContext.Current.UserDataPath;
 				dlgAbout.ShowDialog(this);
 			} // AboutDialog
 
@@ -65,7 +64,7 @@ namespace GalroRo.BatchFileRename.WinGUI
 
 		private void tsbPaypal_Click(object sender, EventArgs e)
 		{
-			GalroRo.ApplicationCore.Common.Product.OnlineLocation olLocation = ((ExecutionContextCommon)ExecutionContext.Current).GetOnlineLocation();
+			GalroRo.ApplicationCore.Common.Product.OnlineLocation olLocation = ExecutionContext.Current.GetOnlineLocation();
 			// The contribution page is opened only when a link exists. Otherwise the click does
 			// nothing.
 			if (olLocation.HaveContributeURL())

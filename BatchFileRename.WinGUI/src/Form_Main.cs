@@ -549,7 +549,7 @@ namespace GalroRo.BatchFileRename.WinGUI
                         // depth 3.
                         cbIncludeSubDirs.Checked = (e.KeyCode != Keys.D0);
                         if (e.KeyCode != Keys.D0)
-                            nudSubDirDeapth.Value = (decimal)(e.KeyCode - Keys.D0);
+                            nudSubDirDeapth.Value = e.KeyCode - Keys.D0;
 
                         break;
                     }
