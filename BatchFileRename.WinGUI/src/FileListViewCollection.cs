@@ -88,15 +88,13 @@ namespace GalroRo.BatchFileRename.WinGUI
 
 		public void MarkFiles(int[] aintFileIndexes)
 		{
-			int intIndex = 0;
 			// All existing marks are cleared first, so the given indexes become the whole marked
 			// set. Each index must be a valid position in this list.
 			this.ClearFileMarks();
 
 			for (int intCounter = 0; intCounter < aintFileIndexes.Length; intCounter ++)
 			{
-				intIndex = aintFileIndexes[intCounter];
-				this[intIndex].Marked = true;
+				this[aintFileIndexes[intCounter]].Marked = true;
 			}
 			
 		}

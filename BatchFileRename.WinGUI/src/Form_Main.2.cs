@@ -157,20 +157,18 @@ namespace GalroRo.BatchFileRename.WinGUI
 
 		private void tsmiRuleAddMusicTag_Click(object sender, EventArgs e)
 		{
-			RuleCollection rcRules = m_fsCurrentFiles.RuleSet.Rules;
 			Rule_FileTagAdd rNew = new Rule_FileTagAdd();
 			// The category chooses which tag family the new rule draws from. The toolbar buttons
 			// below build the same two rules.
 			rNew.Category = FileDisposition.Audio;
-			rcRules.Add(rNew);
+			m_fsCurrentFiles.RuleSet.Rules.Add(rNew);
 		}
 
 		private void tsmiRuleAddImageTag_Click(object sender, EventArgs e)
 		{
-			RuleCollection rcRules = m_fsCurrentFiles.RuleSet.Rules;
 			Rule_FileTagAdd rNew = new Rule_FileTagAdd();
 			rNew.Category = FileDisposition.Image;
-			rcRules.Add(rNew);
+			m_fsCurrentFiles.RuleSet.Rules.Add(rNew);
 		}
 
 		private void tsmiRuleAddNumbers_Click(object sender, EventArgs e)
@@ -190,18 +188,16 @@ namespace GalroRo.BatchFileRename.WinGUI
 
 		private void tsbAddTagMusic_Click(object sender, EventArgs e)
 		{
-			RuleCollection rcRules = m_fsCurrentFiles.RuleSet.Rules;
 			Rule_FileTagAdd rNew = new Rule_FileTagAdd();
 			rNew.Category = FileDisposition.Audio;
-			rcRules.Add(rNew);
+			m_fsCurrentFiles.RuleSet.Rules.Add(rNew);
 		}
 
 		private void tsbAddTagImage_Click(object sender, EventArgs e)
 		{
-			RuleCollection rcRules = m_fsCurrentFiles.RuleSet.Rules;
 			Rule_FileTagAdd rNew = new Rule_FileTagAdd();
 			rNew.Category = FileDisposition.Image;
-			rcRules.Add(rNew);
+			m_fsCurrentFiles.RuleSet.Rules.Add(rNew);
 		}
 
 		private void tsmiRuleSplitName_Click(object sender, EventArgs e)

@@ -31,8 +31,7 @@ namespace GalroRo.BatchFileRename.WinGUI
       // Only non-empty file drops are shown as copy; anything else shows no effect.
       if (e.Data.GetDataPresent(DataFormats.FileDrop))
       {
-        Object obj = e.Data.GetData(DataFormats.FileDrop);
-        string[] strItems = (string[])obj;
+        string[] strItems = (string[])e.Data.GetData(DataFormats.FileDrop);
 
         if (strItems.Length > 0)
         {

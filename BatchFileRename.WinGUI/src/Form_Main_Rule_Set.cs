@@ -81,11 +81,7 @@ namespace GalroRo.BatchFileRename.WinGUI
 
     private void RuleSet_Open(String strFileName)
     {
-      RuleSet rsOpen = null;
-
-      rsOpen = RuleSet.FromFile(strFileName);
-
-      RuleSet_Attatch(rsOpen);
+      RuleSet_Attatch(RuleSet.FromFile(strFileName));
     }
 
     private void RuleSet_New()
