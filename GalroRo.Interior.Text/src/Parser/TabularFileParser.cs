@@ -467,7 +467,7 @@ namespace GalroRo.Interior.Text.Parser
         /// <param name="tiIndex">
         /// Index set for the parser</param> 
         /// <returns>
-        /// True if the token index is set and can be enabled</returns> 
+        /// True if a break was made for the token and is now enabled</returns> 
         private bool TokenEnable(TokenArray.TokenID tiIndex)
         {
             // Look up the break in the collection by its ID
