@@ -305,7 +305,7 @@ namespace GalroRo.BatchFileRename.Engine
             // Only the changed file is reprocessed; other files keep their previous new names and
             // the change count is not updated.
             GalroRo.BatchFileRename.Engine.Rules.ExecutionContext recApply = new GalroRo.BatchFileRename.Engine.Rules.ExecutionContext(this);
-            recApply.MoveTo(this.m_lstFiles.IndexOf(rfChange));
+            recApply.MoveTo(rfChange.Index);
 
             // Call rule engine
             if (this.m_rsOwner.RuleSet != null)
@@ -370,7 +370,7 @@ namespace GalroRo.BatchFileRename.Engine
                 // The later entries move up one place, so their stored indexes follow.
                 this.m_lstFiles.Remove(rfUpdate);
                 this.m_dictFiles.Remove(pfUpdate.ID);
-                for (int n = 0; n < this.m_lstFiles.Count; n++) this.m_lstFiles[n].Index = n;
+                for (int n = rfUpdate.Index; n < this.m_lstFiles.Count; n++) this.m_lstFiles[n].Index = n;
             }
         }
 
