@@ -88,8 +88,19 @@ namespace GalroRo.Interior.Text
 			int source = 0, wildcard = 0;
 			int matchBegin = 0, matchCount = 0;
 
-			while (source < cSource && wildcard < cWildcard)
+			// With a '*' seen, the loop goes on while source is left, so a used-up pattern can retry.
+			while (source < cSource && (wildcard < cWildcard || matchBegin > 0))
 			{
+				if (wildcard == cWildcard)
+				{
+					// Source is left after the last pattern character: the last '*' takes one
+					// more character and the pattern after it is tried again.
+					wildcard = matchBegin;
+					source -= matchCount - 1;
+					matchCount = 0;
+					continue;
+				}
+
 				char cWild = bIngnoreCase ? char.ToLower(strWildcard[wildcard]) : strWildcard[wildcard];
 
 				switch (cWild)
@@ -119,8 +130,10 @@ namespace GalroRo.Interior.Text
 							// On a mismatch the pattern restarts just after the last '*', set to
 							// matchBegin - 1 to undo the increment below. Source backs up to one
 							// past where this try began, so the '*' takes one more character. With
-							// no '*' yet, matchBegin is 0 and the first pattern character is
-							// compared again.
+							// no '*' yet, matchBegin is 0: the text before the first '*' must match
+							// at the start, so the match fails.
+							if (matchBegin == 0)
+								return false;
 							wildcard = matchBegin - 1;
 							source -= matchCount;
 							matchCount = 0;
@@ -143,8 +156,9 @@ namespace GalroRo.Interior.Text
 				matchCount++;
 			}
 
-			// Success needs the whole pattern used and every character since the last '*' matched.
-			return wildcard == cWildcard && matchCount == (wildcard - matchBegin);
+			// Success needs the whole pattern and source used and every character since the last
+			// '*' matched.
+			return wildcard == cWildcard && source == cSource && matchCount == (wildcard - matchBegin);
 		}
 
 		public static Regex EqualsRegex(this string strExpression)

@@ -66,6 +66,10 @@ namespace BatchFileRename.Tests.Text
             Assert.Equal("My Value Name", Format.AddSpaces("MyValue_Name"));
             Assert.True("aab".IsWildcardMatch("*ab", false));
             Assert.True("mississippi".IsWildcardMatch("*sip*", false));
+            Assert.False("abcdef".IsWildcardMatch("abc", false));
+            Assert.False("baba".IsWildcardMatch("a*", false));
+            Assert.False("abx".IsWildcardMatch("*ab", false));
+            Assert.True("abab".IsWildcardMatch("*ab", false));
 
             string strFile = Path.GetTempFileName();
             File.WriteAllText(strFile, "a,1\nb,2\n");
