@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using GalroRo.Interior.Text;
 using GalroRo.Interior.Text.Common;
@@ -55,6 +56,28 @@ namespace BatchFileRename.Tests.Text
                 Assert.True(WaitFor(() => lstChanges.Exists(c => c.Change == TextSourceChange.Action.Added && c.LastLine == 3)));
                 Assert.Equal("third", tfm[2]);
                 Assert.Equal("first", tfm[0]);
+            }
+            // UTF-8 with a byte order mark; a file that shrinks is read again from its start.
+            File.WriteAllText(strFile, "h\u00e9llo\r\nw\u00f6rld\r\n", new System.Text.UTF8Encoding(true));
+            using (TextFileMonitor tfm = new TextFileMonitor())
+            {
+                Assert.True(tfm.Start(strFile));
+                Assert.True(WaitFor(() => tfm.Count == 2));
+                Assert.Equal(new[] { "h\u00e9llo", "w\u00f6rld" }, new[] { tfm[0], tfm[1] });
+                File.WriteAllText(strFile, "one\r\n");
+                Assert.True(WaitFor(() => tfm.Count == 1));
+                Assert.Equal("one", tfm[0]);
+            }
+            // Lines loaded while the file was small stay loaded when it grows past the 1000-line window.
+            File.WriteAllLines(strFile, Enumerable.Range(0, 300).Select(i => "line " + i));
+            using (TextFileMonitor tfm = new TextFileMonitor())
+            {
+                Assert.True(tfm.Start(strFile));
+                Assert.True(WaitFor(() => tfm.Count == 300));
+                Assert.Equal("line 0", tfm[0]);
+                File.AppendAllLines(strFile, Enumerable.Range(300, 705).Select(i => "line " + i));
+                Assert.True(WaitFor(() => tfm.Count == 1005));
+                Assert.Equal("line 10", tfm[10]);
             }
             File.Delete(strFile);
         }

@@ -5,6 +5,7 @@ using System.Threading;
 using System.Security.Permissions;
 using System.Diagnostics;
 using System.Runtime;
+using System.Text;
 
 namespace GalroRo.Interior.Text.TextFile
 {
@@ -255,10 +256,10 @@ namespace GalroRo.Interior.Text.TextFile
                     _Line lLine = m_lstLines[nIndexLoad];
                     if (lLine.m_strData == null)
                     {
-                        // Offsets come from the StreamReader's character count in _FileState, so
-                        // they equal byte positions only when each character is one byte.
+                        // Offsets and lengths are UTF-8 byte counts from _FileState; a byte order
+                        // mark before the first line is not part of its text.
                         fsInput.Seek(lLine.m_lnOffset, SeekOrigin.Begin);
-                        lLine.m_strData = new string(sbinInput.ReadChars(lLine.m_nLength));
+                        lLine.m_strData = Encoding.UTF8.GetString(sbinInput.ReadBytes(lLine.m_nLength)).TrimStart('\uFEFF');
                     }
                 }
                 fsInput.Close();
@@ -356,9 +357,10 @@ namespace GalroRo.Interior.Text.TextFile
                         // See if we need to watch for changes
                         if (bChange)
                         {
-                            // A reset clears the list and tells listeners; the size of -1 then
-                            // makes the next pass read the file again from the start.
+                            // A reset clears the list and tells listeners; the size of -1 and the
+                            // closed loader then make the next pass read the file again from the start.
                             ResetLines();
+                            fsLoader.Close();
                             nfSize = -1;
                             bChange = false;
                         }
@@ -609,8 +611,8 @@ namespace GalroRo.Interior.Text.TextFile
                     } 
                     else
                     {
-                        // Case 1: blkCompare fits entirely within this block
-                        return this; 
+                        // Case 1: blkCompare fits entirely within this block, none of it lies beyond
+                        return new _Block(); 
                     }
                 }
                 else
@@ -697,7 +699,7 @@ namespace GalroRo.Interior.Text.TextFile
             /// <param name="lnOffset">
             /// Offset to the line in the file</param>
             /// <param name="nLength">
-            /// Length of the line in characters, excluding CR+LF</param>
+            /// Length of the line in UTF-8 bytes, excluding CR+LF</param>
             public _Line(long lnOffset, int nLength)
             {
                 // The offset and length index the line in the file; the text itself is loaded
@@ -740,7 +742,8 @@ namespace GalroRo.Interior.Text.TextFile
                 {
                     // Old instance closed, no file currently
                     m_fsInput = new FileStream(strFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                    m_stmTextFile = new StreamReader(m_fsInput);
+                    // No byte order mark is skipped, so every byte of the file is counted
+                    m_stmTextFile = new StreamReader(m_fsInput, new UTF8Encoding(false), false);
                 }
                 // Otherwise, we already have the correct file open
             }
@@ -778,10 +781,11 @@ namespace GalroRo.Interior.Text.TextFile
                     if (m_nBufferPos != -1)
                     {
                         // Appended a new line
-                        if (AppendLine(m_lnLineStart, m_lnBufferOffset + m_nBufferPos))
+                        long lnLineEnd = m_lnBufferOffset + Encoding.UTF8.GetByteCount(m_acBuffer, 0, m_nBufferPos);
+                        if (AppendLine(m_lnLineStart, lnLineEnd))
                             nLines++;
-                        // Start the next line
-                        m_lnLineStart = m_lnBufferOffset + m_nBufferPos + 1;
+                        // Start the next line, after the one-byte line end
+                        m_lnLineStart = lnLineEnd + 1;
                         // Searching resumes one character after the line end.
                         m_nBufferPos++;
                     }
@@ -818,9 +822,9 @@ namespace GalroRo.Interior.Text.TextFile
                 if (m_nBufferPos >= m_nBufferSize)
                 {
                     // Jump ahead past the current buffer
-                    m_lnBufferOffset += m_nBufferSize;
-                    // Offsets count characters decoded by the StreamReader, not bytes, across
-                    // successive buffers.
+                    m_lnBufferOffset += Encoding.UTF8.GetByteCount(m_acBuffer, 0, m_nBufferSize);
+                    // Offsets count the UTF-8 bytes of the characters decoded so far, so they are
+                    // file positions across successive buffers.
                     m_nBufferSize = m_stmTextFile.Read(m_acBuffer, 0, TextFileMonitor.m_nBufferSize);
 
                     // Be ready to read the buffer next
@@ -835,7 +839,7 @@ namespace GalroRo.Interior.Text.TextFile
                 // Make sure there really are characters there
                 if (lnStart < lnEnd)
                 {
-                    // Add the line, lines are assumed shorter than 65536 characters
+                    // Add the line, lines are assumed shorter than 65536 bytes
                     m_lstNewLines.Add(new _Line(lnStart, (ushort)(lnEnd - lnStart)));
                     return true;
                 }
