@@ -71,6 +71,15 @@ namespace BatchFileRename.Tests.IO
             Assert.Equal(Path.Combine(strOut, "sub", "c.txt"), fm.MakeFullDestinationPath("/sub/c.txt"));
             Assert.Equal(string.Empty, new FileMapping(Path.Combine(_strDir, "nodir")).SourcePath);
             Assert.Throws<InvalidOperationException>(() => fm.ReadOnly().DestinationPath = strOut);
+
+            // A path written with backslashes matches the root; a mapping read back from its stored form keeps full roots.
+            Assert.Equal("\\sub\\c.txt", fm.MakeLocalSourcePath(_strDir.Replace('/', '\\') + "\\sub\\c.txt"));
+            System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            MemoryStream msStored = new MemoryStream();
+            bf.Serialize(msStored, fm);
+            msStored.Position = 0;
+            FileMapping fmRead = (FileMapping)bf.Deserialize(msStored);
+            Assert.Equal(new[] { fm.SourcePath, fm.DestinationPath }, new[] { fmRead.SourcePath, fmRead.DestinationPath });
         }
 
         [Fact]

@@ -52,14 +52,18 @@ namespace GalroRo.Interior.IO.FileTransform
 
         #region Serialization
         /// <summary>
-        /// The source path is assigned without the existence check, while the destination goes
-        /// through its setter.
+        /// The roots are stored relative to the current directory and made full again here; an
+        /// empty root stays empty. The source path is assigned without the existence check, while
+        /// the destination goes through its setter.
         /// </summary>
         private FileMapping(SerializationInfo info, StreamingContext context)
         {
             // Use base methods to load data
             strSourceRoot   = info.GetString("SourcePath");
-            DestinationPath = info.GetString("DestinationPath");
+            if (strSourceRoot.Length > 0)
+                strSourceRoot = CleanPath(LocalPath.FullPath(strSourceRoot));
+            string strDestStored = info.GetString("DestinationPath");
+            DestinationPath = strDestStored.Length > 0 ? LocalPath.FullPath(strDestStored) : strDestStored;
         }
 
         public void GetObjectData(SerializationInfo info, StreamingContext context)
@@ -154,9 +158,9 @@ namespace GalroRo.Interior.IO.FileTransform
         public string MakeLocalSourcePath(string strFullPath)
         {
             // This matches anywhere in the string and is case-sensitive. An empty root matches at
-            // 0 and returns the input unchanged. Because roots use '/', a path written with '\'
-            // does not match.
-            int nFound = strFullPath.IndexOf(strSourceRoot);
+            // 0 and returns the input unchanged. Roots use '/', so the path is matched with its
+            // '\' turned into '/' too.
+            int nFound = strFullPath.Replace('\\', '/').IndexOf(strSourceRoot);
 
             if (nFound >= 0)
             {
@@ -189,7 +193,7 @@ namespace GalroRo.Interior.IO.FileTransform
         /// <returns></returns>
         public string MakeLocalDestinationPath(string strFullPath)
         {
-            int nFound = strFullPath.IndexOf(strDestRoot);
+            int nFound = strFullPath.Replace('\\', '/').IndexOf(strDestRoot);
 
             if (nFound >= 0)
             {
@@ -208,7 +212,7 @@ namespace GalroRo.Interior.IO.FileTransform
         {
             // The source root is tried first. A path under both roots is made relative to the
             // source.
-            int nFound = strFullPath.IndexOf(strSourceRoot);
+            int nFound = strFullPath.Replace('\\', '/').IndexOf(strSourceRoot);
 
             if (nFound >= 0)
             {
@@ -216,7 +220,7 @@ namespace GalroRo.Interior.IO.FileTransform
             }
             else
             {
-                nFound = strFullPath.IndexOf(strDestRoot);
+                nFound = strFullPath.Replace('\\', '/').IndexOf(strDestRoot);
 
                 if (nFound >= 0)
                 {
