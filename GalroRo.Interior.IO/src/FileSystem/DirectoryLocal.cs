@@ -111,10 +111,12 @@ namespace GalroRo.Interior.IO.FileSystem
             {
                 System.IO.FileInfo fi = new System.IO.FileInfo(fileUpdate.FullPath);
 
-                fi.Attributes       = fileUpdate.Attributes;
+                // Read-only is set only after the times, which cannot be written while it is on.
+                fi.Attributes       = fileUpdate.Attributes & ~System.IO.FileAttributes.ReadOnly;
                 fi.LastAccessTime   = fileUpdate.LastAccessTime;
                 fi.CreationTime     = fileUpdate.CreationTime;
                 fi.LastWriteTime    = fileUpdate.LastWriteTime;
+                fi.Attributes       = fileUpdate.Attributes;
             }
         }
 
