@@ -280,7 +280,9 @@ namespace GalroRo.Interior.Forms.Data
 
 			if (image != null)
 			{
-				Clipboard.SetDataObject(image, false);
+				// The clipboard gets a clone, as in Copy, because the setter below disposes the
+				// image it replaces.
+				Clipboard.SetDataObject(image.Clone(), false);
 				// Clearing uses the shared empty bitmap rather than null. The setter never
 				// disposes it, and Parse stores it as DBNull.
 				Image = sEmptyBitmap;
@@ -349,7 +351,11 @@ namespace GalroRo.Interior.Forms.Data
 						}
 						image.Save(saveFileDialog.FileName, imageFormat);
 					}
-					catch (Exception) {}
+					catch (Exception ex)
+					{
+						MessageBox.Show(this, "The image could not be saved for the following reason:\n\n" + ex.Message,
+							"File Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					}
 				}
 			}
 		}
@@ -389,8 +395,8 @@ namespace GalroRo.Interior.Forms.Data
 					try
 					{
 						mem.Write(data, 0, data.Length);
+						// The stream stays open: a bitmap reads from its stream for as long as it lives.
 						Bitmap bitmap = new Bitmap(mem);
-						mem.Close();
 						ev.Value = bitmap;
 					}
 					catch (Exception) {}
