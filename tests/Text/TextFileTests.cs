@@ -53,7 +53,7 @@ namespace BatchFileRename.Tests.Text
                 Assert.True(tfm.Start(strFile));
                 Assert.True(WaitFor(() => tfm.Count == 2));
                 File.AppendAllText(strFile, "third\r\n");
-                Assert.True(WaitFor(() => lstChanges.Exists(c => c.Change == TextSourceChange.Action.Added && c.LastLine == 3)));
+                Assert.True(WaitFor(() => { lock (lstChanges) return lstChanges.Exists(c => c.Change == TextSourceChange.Action.Added && c.LastLine == 3); }));
                 Assert.Equal("third", tfm[2]);
                 Assert.Equal("first", tfm[0]);
             }
