@@ -158,9 +158,9 @@ namespace GalroRo.Interior.IO.FileTransform
         public string MakeLocalSourcePath(string strFullPath)
         {
             // This matches anywhere in the string and is case-sensitive. An empty root matches at
-            // 0 and returns the input unchanged. Roots use '/', so the path is matched with its
-            // '\' turned into '/' too.
-            int nFound = strFullPath.Replace('\\', '/').IndexOf(strSourceRoot);
+            // 0 and returns the input unchanged. Roots use '/', so the path is matched in the same
+            // cleaned form (see CleanPath).
+            int nFound = CleanPath(strFullPath).IndexOf(strSourceRoot);
 
             if (nFound >= 0)
             {
@@ -193,7 +193,7 @@ namespace GalroRo.Interior.IO.FileTransform
         /// <returns></returns>
         public string MakeLocalDestinationPath(string strFullPath)
         {
-            int nFound = strFullPath.Replace('\\', '/').IndexOf(strDestRoot);
+            int nFound = CleanPath(strFullPath).IndexOf(strDestRoot);
 
             if (nFound >= 0)
             {
@@ -212,7 +212,7 @@ namespace GalroRo.Interior.IO.FileTransform
         {
             // The source root is tried first. A path under both roots is made relative to the
             // source.
-            int nFound = strFullPath.Replace('\\', '/').IndexOf(strSourceRoot);
+            int nFound = CleanPath(strFullPath).IndexOf(strSourceRoot);
 
             if (nFound >= 0)
             {
@@ -220,7 +220,7 @@ namespace GalroRo.Interior.IO.FileTransform
             }
             else
             {
-                nFound = strFullPath.Replace('\\', '/').IndexOf(strDestRoot);
+                nFound = CleanPath(strFullPath).IndexOf(strDestRoot);
 
                 if (nFound >= 0)
                 {
