@@ -777,11 +777,13 @@ namespace GalroRo.Interior.Text.TextFile
                 {
                     // Lines are split at '\r' or '\n'. The LF of a CR LF pair ends an empty line,
                     // which AppendLine skips.
+                    int nSearchFrom = m_nBufferPos;
                     m_nBufferPos = Array.FindIndex<char>(m_acBuffer, m_nBufferPos, m_nBufferSize - m_nBufferPos, c => c == '\r' || c == '\n');
                     if (m_nBufferPos != -1)
                     {
-                        // Appended a new line
-                        long lnLineEnd = m_lnBufferOffset + Encoding.UTF8.GetByteCount(m_acBuffer, 0, m_nBufferPos);
+                        // Appended a new line. Bytes are counted from where the search began: just
+                        // after the last line end, at m_lnLineStart, or at the start of a new buffer.
+                        long lnLineEnd = (nSearchFrom > 0 ? m_lnLineStart : m_lnBufferOffset) + Encoding.UTF8.GetByteCount(m_acBuffer, nSearchFrom, m_nBufferPos - nSearchFrom);
                         if (AppendLine(m_lnLineStart, lnLineEnd))
                             nLines++;
                         // Start the next line, after the one-byte line end
